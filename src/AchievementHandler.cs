@@ -1,0 +1,39 @@
+/*
+ * Exposes itself through the static script, set in Awake. checkSteamAchievements always grants the
+ * first-game achievement, then the bus-count thresholds, which add up: 320 buses grants both the
+ * 150 and the 300 achievements.
+ */
+using UnityEngine;
+
+public class AchievementHandler : MonoBehaviour
+{
+
+    public static AchievementHandler script;
+    private void Awake()
+    {
+        script = this;
+
+
+    }
+
+    public void checkSteamAchievements()
+    {
+        SteamAchievementHandler.setAchievement(SteamAchievements.Achievements.FIRST_GAME);
+
+        //cache bus count 
+        int num = ScoreHandler.script.busCount();
+
+        if (num >= 150)
+        {
+            SteamAchievementHandler.setAchievement(SteamAchievements.Achievements.GET_150);
+        }
+        if(num >= 300)
+        {
+            SteamAchievementHandler.setAchievement(SteamAchievements.Achievements.GET_300);
+        }
+        if (num >= 420)
+        {
+            SteamAchievementHandler.setAchievement(SteamAchievements.Achievements.GET_420);
+        }
+    }
+}

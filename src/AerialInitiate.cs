@@ -1,0 +1,17 @@
+public class AerialInitiate : GameState
+{
+    public override void trigger(GameStateNames.GameStateName previousState)
+    {
+        base.trigger(previousState);
+    }
+
+    public override void exit()
+    {
+        base.exit();
+    }
+
+    public override void loop()
+    {
+        base.loop();
+    }
+}

@@ -1,0 +1,16 @@
+public class AerialPause : GameState
+{
+    public override void trigger(GameStateNames.GameStateName previousState)
+    {
+        base.trigger(previousState);
+    }
+
+    public override void exit()
+    {
+        base.exit();
+    }
+    public override void loop()
+    {
+        base.loop();
+    }
+}

@@ -1,0 +1,4 @@
+public enum BusDriveConfig
+{
+    CLASSIC, ENDLESS, LOBBY
+}

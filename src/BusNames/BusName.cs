@@ -1,0 +1,12 @@
+namespace BusNames
+{
+    public enum BusName
+    {
+        TRANSIT,
+        SCHOOL,
+        PARTY,
+        CLUSTERTRUCK,
+        DRAGON,
+        LONDONBUS
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Holds the fire particle systems assigned in the inspector for a bus.
+ */
+using UnityEngine;
+
+public class BusNeeds : MonoBehaviour
+{
+    public ParticleSystem[] firePrefab;
+}

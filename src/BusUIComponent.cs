@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BusUIComponent : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+  
+    }
+}

@@ -1,0 +1,7 @@
+public enum CameraState
+{
+	FIRST_PERSON,
+	THIRD_PERSON,
+	CINEMATIC,
+	END_GAME
+}

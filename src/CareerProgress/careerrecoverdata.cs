@@ -1,0 +1,8 @@
+namespace CareerProgress
+{
+    public struct CareerRecoverData
+    {
+        public int Credits;
+        public int PlayCount;
+    }
+}

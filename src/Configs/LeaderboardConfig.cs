@@ -1,0 +1,7 @@
+namespace Configs
+{
+    public static class LeaderboardConfig
+    {
+        public const int MinimumEligibleLength = 100;
+    }
+}

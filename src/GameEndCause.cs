@@ -1,0 +1,4 @@
+public enum GameEndCause
+{
+    NULL, STOPPED_MOVING, TIME_END, PLAYER_LEFT, REACHED_TARGET_SCORE
+}

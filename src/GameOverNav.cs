@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GameOverNav : MonoBehaviour
+{
+    public Button flyCam;
+
+    void Start()
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+namespace GameStateNames
+{
+    public enum GameStateName
+    {
+        Initiate,
+        Start,
+        Driving,
+        Pause,
+        End,
+        FlyCam
+    }
+}

@@ -1,0 +1,5 @@
+public enum InputType
+{
+	Keyboard,
+    Controller
+}

@@ -1,0 +1,8 @@
+namespace InputTypes
+{
+    public enum InputType
+    {
+        KEYBOARD,
+        CONTROLLER
+    }
+}

@@ -1,0 +1,6 @@
+public enum LeaderboardType
+{
+    ALL_TIME,
+    WEEKLY,
+    PERSONAL
+}

@@ -1,0 +1,90 @@
+using System.Collections;
+using UnityEngine;
+using Photon.Pun;
+
+public partial class M_PacifistPreStart : NetworkGameState
+{
+  private NetworkPlayerFactory playerFactory;
+  private NetworkCamera cam;
+  private MultiplayerPreStartCamera preStartCam;
+
+  public override void enter()
+  {
+    PowerUpUIManager.script.gameObject.SetActive(false);
+    assignDependencies();
+
+    if (NetworkPlayer.LocalPlayerInstance == null)
+    {
+      Transform spawn = controller.getSpawnLocationForPlayer(PhotonNetwork.LocalPlayer.UserId);
+      // spawn in bus
+      NetworkPlayer networkPlayer = playerFactory.createPlayer(spawn);
+
+      BusComponents components = prepareBusForMultiplayer(networkPlayer);
+      components.boost.useConfig(MultiplayerConfig.JUMP_RECHARGE_TIME);
+      busEventCallbacks(networkPlayer, components);
+      prepareCamera(components.bus.transform, components.bus.GetComponent<CameraTargets>());
+      prepareDropOff(components.bus);
+      MultiplayerHUD.script.assignBusCallbacks(components.bus);
+
+      PowerUpUIManager.script.assignPowerUpCallbacks(networkPlayer.GetComponent<PowerUpManager>());
+      controller.busHealth = new BusHealthCheck(components.events);
+
+      // queue
+      controller.updateState(NetworkGameStateNames.Queue);
+    }
+  }
+
+  void prepareCamera(Transform target, CameraTargets camTargets)
+  {
+    cam.toggleFreezeCamera(true);
+    preStartCam = cam.gameObject.AddComponent<MultiplayerPreStartCamera>();
+    preStartCam.setTarget(target);
+    preStartCam.toggleOnOff(true);
+    cam.addTargets(camTargets);
+  }
+
+  BusComponents prepareBusForMultiplayer(NetworkPlayer player)
+  {
+    TransitBus localCompositeBus = player.GetComponent<TransitBus>();
+    BusComponents components = new BusComponents(localCompositeBus);
+    components.events.onCollisionCallback += cam.collisionScreenShake;
+    components.drive.pauseInput();
+    localCompositeBus.assignCamera(cam.transform);
+    localCompositeBus.toggleActiveBus(false);
+    localCompositeBus.initializeBus(true, components, BusFactory.script.busColor);
+    localCompositeBus.onTriggerEnterCallback += col => handleBusTriggerEnter(components, col);
+
+    return components;
+  }
+
+  void handleBusTriggerEnter(BusComponents components, Collider col)
+  {
+    if (col.gameObject.tag.Equals("teleport"))
+    {
+      components.segmentManager.loseAllSegments();
+    }
+  }
+
+  void busEventCallbacks(NetworkPlayer player, BusComponents components)
+  {
+    PlayerCommunicator playerCommunicator = player.GetComponent<PlayerCommunicator>();
+    components.events.onUpdateEndCheck += player.propagateDeathTimer;
+    components.events.onFinishEndCheck += (finished) =>
+    {
+      player.propagateDeathTimer(-1);
+    };
+  }
+
+  void assignDependencies()
+  {
+    cam = controller.cam;
+    playerFactory = controller.playerFactory;
+  }
+
+  public override void exit()
+  {
+    preStartCam.toggleOnOff(false);
+    cam.toggleFreezeCamera(false);
+    LoadingScreen.script.fadeOut(0.2f);
+  }
+}

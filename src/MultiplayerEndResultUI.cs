@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class MultiplayerEndResultUI : MonoBehaviour
+{
+    public GameObject rowPrefab;
+    public Transform content;
+
+    private float padding = 5;
+    private Vector2 sizeDelta;
+
+    private void Start()
+    {
+        sizeDelta = rowPrefab.GetComponent<RectTransform>().sizeDelta;
+    }
+
+
+    public void loadEndResult(PlayerReport[] multiplayerEndRows)
+    {
+        Vector2 totalContentSize =
+            new Vector2(sizeDelta.x, (sizeDelta.y + padding) * (multiplayerEndRows.Length + 1));
+        content.GetComponent<RectTransform>().sizeDelta = totalContentSize;
+
+        foreach (var row in multiplayerEndRows)
+        {
+            GameObject row1 = Instantiate(rowPrefab, transform.position, Quaternion.identity, content);
+            MultiplayerEndResultRow endRow = row1.GetComponent<MultiplayerEndResultRow>();
+            row1.SetActive(true);
+            endRow.initialize(row);
+        }
+    }
+}

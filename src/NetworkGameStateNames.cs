@@ -1,0 +1,11 @@
+public enum NetworkGameStateNames
+{
+    Initiate,
+    Queue,
+    PreStart,
+    Start,
+    Driving,
+    Pause,
+    Death,
+    End
+}

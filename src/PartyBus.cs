@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PartyBus : Bus
+{
+    private void Awake()
+    {
+
+    }
+
+    private void Start()
+    {
+        base.Start();
+    }
+}

@@ -1,0 +1,6 @@
+public enum PoiName
+{
+    LOCAL_PLAYER,
+    PLAYER,
+    DROP_OFF
+}

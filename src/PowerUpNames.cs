@@ -1,0 +1,4 @@
+public enum PowerUpNames
+{
+    None, Ramp, Missile, Boost
+}

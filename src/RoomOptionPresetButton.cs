@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RoomOptionPresetButton : MonoBehaviour
+{
+    public int numberValue;
+    public string stringValue;
+}

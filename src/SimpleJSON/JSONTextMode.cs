@@ -1,0 +1,9 @@
+namespace SimpleJSON
+{
+    public enum JSONTextMode
+    {
+        Compact,
+        Indent
+    }
+
+}

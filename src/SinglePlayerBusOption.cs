@@ -1,0 +1,69 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+public class SinglePlayerBusOption : MonoBehaviour, ISelectHandler, IDeselectHandler, ISubmitHandler, IPointerDownHandler
+{
+  public Text busName;
+  public Text credits;
+  public Image busImage;
+  public GameObject locked;
+  private Button button;
+  public RectTransform rect;
+  public BusNames.BusName bus;
+  public Image chosenBorder;
+  public System.Action<SinglePlayerBusOption> onSelectCallback = (SinglePlayerBusOption mapOption) => { };
+  public System.Action<SinglePlayerBusOption> onChosenCallback = (SinglePlayerBusOption mapOption) => { };
+  public System.Action<BusNames.BusName> onClickBus;
+  private int spawns; // number of times this was enabled
+  private bool unlocked;
+
+  private void Awake()
+  {
+    rect = GetComponent<RectTransform>();
+    button = GetComponent<Button>();
+    button.onClick.AddListener(() =>
+    {
+      spawns += 1;
+      if (spawns > 1)
+      {
+        onSelectCallback(this);
+      }
+    });
+  }
+
+  public void populate(string busName, Sprite busImage, BusNames.BusName bus, int busCost, int totalCredits)
+  {
+    this.bus = bus;
+    this.busImage.sprite = busImage;
+    credits.text = $"Credits: <b>{busCost}</b>";
+    unlocked = busCost <= totalCredits;
+    locked.SetActive(!unlocked);
+  }
+
+  public void OnSelect(BaseEventData eventData)
+  {
+    onSelectCallback(this);
+  }
+
+  public void OnDeselect(BaseEventData eventData)
+  {
+    spawns = 0;
+  }
+
+  public void OnSubmit(BaseEventData eventData)
+  {
+    if (unlocked)
+    {
+      onChosenCallback(this);
+    }
+  }
+
+  public void OnPointerDown(PointerEventData eventData)
+  {
+    if (unlocked)
+    {
+      onChosenCallback(this);
+    }
+  }
+}

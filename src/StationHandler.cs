@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class StationHandler : MonoBehaviour
+{
+    public StationHandler()
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class TimeRaceEnd : EndGameState
+{
+  public override void trigger(GameStateNames.GameStateName previousState)
+  {
+    base.trigger(previousState);
+  }
+
+  public override void exit()
+  {
+    base.exit();
+  }
+
+  public override void loop()
+  {
+    base.loop();
+  }
+}

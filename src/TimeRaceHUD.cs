@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class TimeRaceHUD: MonoBehaviour
+{
+    public TimeRaceUI timeRaceUI;
+
+    public void onResetGame(SinglePlayerEvents events)
+    {
+        this.timeRaceUI.gameObject.SetActive(true);
+        (events as TimeRaceEvents).onTimeUpdated += this.timeRaceUI.setTime;
+        (events as TimeRaceEvents).onEndGame += ((BusComponents playerBus) =>
+        {
+            this.timeRaceUI.gameObject.SetActive(false);
+        });
+    }
+
+}

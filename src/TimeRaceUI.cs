@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TimeRaceUI : MonoBehaviour
+{
+	public Text time;
+
+	public FlickerWarn timerWarn;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        timerWarn.setThreshold(10);
+    }
+
+    public void setTime(float time)
+	{
+		float decRed = (int)(time * 10) / 10f; // reduce sig figs to 1 past decimal
+		string formated = "" + decRed;
+		formated += decRed%1 == 0 ? ".0" : "";
+		this.time.text = formated;
+        timerWarn.setValue((int)time);
+	}
+}
