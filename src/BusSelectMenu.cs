@@ -41,7 +41,7 @@ public class BusSelectMenu : MonoBehaviour
     { 
         StartCoroutine(removeBusFromScene());
         currentBus = BusFactory.script.createSinglePlayerBus(busName, spawnPoint.position, spawnPoint.rotation, BusDriveConfig.LOBBY);
-        if (busName == BusNames.BusName.BUS){
+        if (busName == BusNames.BusName.TRANSIT){
 			segment = currentBus.GetComponent<NetworkSegment>();
 		    segment.applyDynamicMaterial(sharedDynamicMat);
 

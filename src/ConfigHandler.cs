@@ -14,6 +14,7 @@ public class ConfigHandler : MonoBehaviour
         {
             DontDestroyOnLoad(gameObject);
             _script = this;
+            LoadConfig();
         }
         else
         {

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-using CareerProgress.Career;
+using CareerProgress;
 
 /// <summary>
 /// Handles all the HUD elements in single player

@@ -72,6 +72,11 @@ public partial class M_PacifistPreStart : NetworkGameState
     components.events.onFinishEndCheck += (finished) =>
     {
       player.propagateDeathTimer(-1);
+      if (finished)
+      {
+        controller.updateState(NetworkGameStateNames.Death);
+        playerCommunicator.propagatePlayerDead(GameEndCause.STOPPED_MOVING);
+      }
     };
   }
 

@@ -6,6 +6,8 @@ using Photon.Pun;
 using Photon.Realtime;
 using Rewired;
 using ExitGames.Client.Photon;
+using Player = Photon.Realtime.Player;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public class MultiplayerController : MonoBehaviourPunCallbacks
 {

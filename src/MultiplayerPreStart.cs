@@ -73,6 +73,11 @@ public partial class MultiplayerPreStart : NetworkGameState
     components.events.onFinishEndCheck += (finished) =>
     {
       player.propagateDeathTimer(-1);
+      if (finished)
+      {
+        controller.updateState(NetworkGameStateNames.Death);
+        playerCommunicator.propagatePlayerDead(GameEndCause.STOPPED_MOVING);
+      }
     };
   }
 

@@ -205,13 +205,13 @@ public class NetworkPlayer : MonoBehaviourPunCallbacks
         if (changedProps.ContainsKey(BusStats.PLAYER_ALIVE_KEY))
         {
             GameEndCause endCause = (GameEndCause)changedProps[BusStats.PLAYER_ALIVE_KEY];
-            if (endCause != GameEndCause.TIME_END && endCause != GameEndCause.UNDECIDED)
+            if (endCause != GameEndCause.TIME_END && endCause != GameEndCause.NULL)
             {
                 Debug.Log("player death cause: " + endCause.ToString() + ". id: " + photonView.Owner.UserId);
                 this.bus.components.busDie();
             }
 
-            if (endCause != GameEndCause.UNDECIDED)
+            if (endCause != GameEndCause.NULL)
             {
                 this.controller.endGameCheck();
             }

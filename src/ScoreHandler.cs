@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using CareerProgress;
-using GameStates.SinglePlayer;
 
 public class ScoreHandler : MonoBehaviour
 {

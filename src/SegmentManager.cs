@@ -138,7 +138,7 @@ public class SegmentManager: MonoBehaviourPun
 
         foreach (NetworkSegment segment in trainCars.ToArray())
         {
-            segment.detach();
+            segment.detach(MultiplayerConfig.DESTROY_DETACH_SEGMENTS_AFTER_SEC);
             trainCars.Remove(segment);
         }
     }

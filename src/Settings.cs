@@ -1,6 +1,6 @@
 /*
  * Persistent singleton that applies the saved player settings and tracks whether the player is
- * using keyboard and mouse or a controller. Start sets the language, then applies quality,
+ * using keyboard and mouse or a controller. Start sets the saved language, then applies quality,
  * resolution, frame cap and the three volume levels from ConfigHandler.Config. Every scene load
  * reapplies the graphics level so the new scene gets its matching post-processing profile. Update
  * checks input every frame and, when the other device is used, switches inputType, cursor
@@ -39,8 +39,8 @@ public class Settings : MonoBehaviour {
     private Player player;
     
     void Start() {
-        // The language is reset to English at every start rather than read from the saved config.
-        SetLanguage("English");
+        // The saved language choice comes back at every start.
+        SetLanguage(ConfigHandler.Config.language);
         player = ReInput.players.GetPlayer(0);
         controllerES = FindObjectOfType<ControllerEventSystem>();
         controllerES.useFirstSelected();

@@ -1,4 +1,5 @@
 using UnityEngine;
+namespace SteamAchievements {
 public class SteamAchievements : MonoBehaviour
 {
     public enum Achievements
@@ -15,4 +16,5 @@ public class SteamAchievements : MonoBehaviour
         REGULAR_DRIVER,
         FIRST_LOITERER
     }
+}
 }

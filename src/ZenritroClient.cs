@@ -10,11 +10,12 @@ public class ZenritroClient : MonoBehaviour
     public bool isNetworkCall;
     public LeaderboardKeys publicKeys;
     public LeaderboardKeys privateKeys;
+    public string serverAddress = "https://zenritro.com";
 
     public IEnumerator getLeaderboardAll(MapNames.Map map, Action<string> callback)
     {
         string mapKey = publicKeys.getKey(map);
-        string endPoint = string.Format("https://zenritro.com/getrec.php?cod={0}&qty=10", mapKey);
+        string endPoint = string.Format("{0}/getrec.php?cod={1}&qty=10", serverAddress, mapKey);
         string result = "";
         IEnumerator network = networkRequest(endPoint, delegate(string value) {
             result = value;
@@ -26,7 +27,7 @@ public class ZenritroClient : MonoBehaviour
     {
         string mapKey = publicKeys.getKey(map);
         string dateEnd = getPreviousSunday();
-        string endPoint = string.Format("https://zenritro.com/getrec.php?cod={0}&qty=10&dtb={1}", mapKey, dateEnd);
+        string endPoint = string.Format("{0}/getrec.php?cod={1}&qty=10&dtb={2}", serverAddress, mapKey, dateEnd);
         string result = "";
         IEnumerator network = networkRequest(endPoint, delegate(string value) {
             result = value;
@@ -95,7 +96,7 @@ public class ZenritroClient : MonoBehaviour
         form.AddField("txt", text);
         string result = "";
         isNetworkCall = true;
-        using (UnityWebRequest www = UnityWebRequest.Post("https://zenritro.com/setrec.php", form))
+        using (UnityWebRequest www = UnityWebRequest.Post(serverAddress + "/setrec.php", form))
         {
             yield return www.SendWebRequest();
             if (www.isNetworkError || www.isHttpError)

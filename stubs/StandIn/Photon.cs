@@ -1,0 +1,15 @@
+// The start's and the tests' handles on the Photon stand-in: prefabs that PhotonNetwork.Instantiate
+// finds by name (Unity loads them from Resources), and rooms that other, virtual players made.
+using ExitGames.Client.Photon;
+using Photon.Realtime;
+using UnityEngine;
+
+namespace StandIn {
+    public static class Photon {
+        /// <summary>Registers a prefab (with a PhotonView) for PhotonNetwork.Instantiate(name, ...).</summary>
+        public static void RegisterPrefab(string name, GameObject prefab) => PhotonCloud.prefabs[name] = prefab;
+
+        /// <summary>Seeds a room made by playerCount virtual players ("Guest 1", ...), who do nothing; the lobby lists it if open, visible and not full.</summary>
+        public static Room AddRoom(string name, RoomOptions options, int playerCount) => PhotonCloud.addRoom(name, options, playerCount);
+    }
+}
