@@ -12,8 +12,6 @@ public static class Assets {
     public static GameModePrefabs GameModes;
     public static NetworkDriveConfig ClassicDrive, EndlessDrive, LobbyDrive;
     public static LeaderboardKeys PublicKeys, PrivateKeys;
-    // single-player prefabs (Rounds), multiplayer prefabs (Multiplayer)
-    public static GameObject Hud, TimeRaceHud, GameController, MultiplayerUi, MultiplayerController, Arrow, Gps;
 
     /// <summary>The maps: scene, modes, credits to unlock, as the editor's ScenePrefabs asset held them.</summary>
     static readonly (Map map, string scene, string display, bool game, bool multiplayer, bool hidden, int credits, GameMode[] modes)[] table = {

@@ -20,6 +20,8 @@ public static class Boot {
         Application.dataPath = settings.SaveFolder;
         StandIn.Steam.PersonaName = settings.SteamName;
         Assets.Build(settings);
+        Rounds.BuildAssets();
+        Online.BuildAssets();
         Engine.RegisterScene("Title", title);
         Engine.RegisterScene("Menu", Menu.Build);
         Engine.RegisterScene("Lobby", Lobby.Build);
@@ -91,16 +93,16 @@ public static class Boot {
         loader.gameModePrefabs = Assets.GameModes;
         master.gamePlayerLoader = loader;
         var single = Make.Go("SinglePlayerLoader", loader.transform).AddComponent<SinglePlayerLoader>();
-        single.hudHandlerPrefab = Assets.Hud;
-        single.timeRaceHUDPrefab = Assets.TimeRaceHud;
-        single.gameControllerPrefab = Assets.GameController;
+        single.hudHandlerPrefab = Rounds.Hud;
+        single.timeRaceHUDPrefab = Rounds.TimeRaceHud;
+        single.gameControllerPrefab = Rounds.GameController;
         set(single, "slowTimeHandler", Make.Go("SlowTime", single.transform).AddComponent<SlowTimeHandler>());
         var factory = Make.Go("GameModeHandlerFactory", single.transform).AddComponent<GameModeHandlerFactory>();
         set(factory, "gameModePrefabs", Assets.GameModes);
         set(single, "_gameModeHandlerFactory", factory);
         var multi = Make.Go("MultiplayerGameplayLoader", loader.transform).AddComponent<MultiplayerGameplayLoader>();
-        multi.multiplayerUiPrefab = Assets.MultiplayerUi;
-        multi.multiplayerControllerPrefab = Assets.MultiplayerController;
+        multi.multiplayerUiPrefab = Online.Ui;
+        multi.multiplayerControllerPrefab = Online.Controller;
         multi.gameModePrefabs = Assets.GameModes;
 
         var loading = Make.Go("LoadingScreen").AddComponent<LoadingScreen>();
@@ -116,8 +118,8 @@ public static class Boot {
 
         var factoryOfBuses = Make.Go("BusFactory").AddComponent<BusFactory>();
         factoryOfBuses.busPrefabs = Assets.Buses;
-        factoryOfBuses.arrow = Assets.Arrow;
-        factoryOfBuses.gps = Assets.Gps;
+        factoryOfBuses.arrow = Rounds.Arrow;
+        factoryOfBuses.gps = Rounds.Gps;
         Make.Add<AudioMixers>(Make.Go("AudioMixers"));
         return master;
     }
