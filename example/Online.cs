@@ -7,4 +7,8 @@ public static class Online {
     /// <summary>Builds the multiplayer prefabs and registers the networked ones with Photon.</summary>
     public static void BuildAssets() {
     }
+
+    /// <summary>Adds a game map's multiplayer objects (spawn points, ...) to its scene; Rounds.BuildMap calls it.</summary>
+    public static void AddToMap(MapNames.Map map) {
+    }
 }
