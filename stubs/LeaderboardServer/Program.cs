@@ -19,10 +19,8 @@ namespace LeaderboardServer {
             using (Server server = new Server(port, args[1], keysPath)) {
                 server.Start();
                 Console.WriteLine("listening on " + server.Url);
-                // Stop when stdin closes, unless stdin is /dev/null (or unknown): then serve until killed.
-                string stdin = new FileInfo("/proc/self/fd/0").LinkTarget;
-                if (stdin != null && stdin != "/dev/null") Console.In.ReadToEnd();
-                else Thread.Sleep(Timeout.Infinite);
+                // Serves until the process is stopped (Ctrl+C).
+                Thread.Sleep(Timeout.Infinite);
             }
             return 0;
         }

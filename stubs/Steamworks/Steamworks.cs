@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using StandIn;
 
 namespace Steamworks {
@@ -99,46 +98,8 @@ namespace Steamworks {
         public static void TriggerScreenshot() {
             string folder = Path.Combine(UnityEngine.Application.persistentDataPath, "screenshots");
             Directory.CreateDirectory(folder);
-            File.WriteAllBytes(Path.Combine(folder, SteamState.nextScreenshotName()), BlankPng.Make(16, 9));
+            UnityEngine.ScreenCapture.CaptureScreenshot(Path.Combine(folder, SteamState.nextScreenshotName()));
             SteamState.raise(new ScreenshotReady_t());
-        }
-    }
-
-    /// <summary>A black RGB picture in PNG form: signature, IHDR, zlib-packed IDAT, IEND.</summary>
-    internal static class BlankPng {
-        internal static byte[] Make(int width, int height) {
-            var png = new MemoryStream();
-            png.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 0x0D, 0x0A, 0x1A, 0x0A });
-            var header = new MemoryStream();
-            writeInt(header, width); writeInt(header, height);
-            header.Write(new byte[] { 8, 2, 0, 0, 0 }); // 8 bits, RGB, deflate, no filter, no interlace
-            chunk(png, "IHDR", header.ToArray());
-            var pixels = new MemoryStream();
-            using (var z = new ZLibStream(pixels, CompressionLevel.Optimal, true))
-                for (int y = 0; y < height; y++) z.Write(new byte[1 + 3 * width]); // filter 0, then the row
-            chunk(png, "IDAT", pixels.ToArray());
-            chunk(png, "IEND", new byte[0]);
-            return png.ToArray();
-        }
-
-        static void chunk(Stream s, string type, byte[] data) {
-            writeInt(s, data.Length);
-            var body = new byte[4 + data.Length];
-            for (int i = 0; i < 4; i++) body[i] = (byte)type[i];
-            data.CopyTo(body, 4);
-            s.Write(body);
-            writeInt(s, (int)crc(body));
-        }
-
-        static void writeInt(Stream s, int v) => s.Write(new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v });
-
-        static uint crc(byte[] data) {
-            uint c = 0xFFFFFFFF;
-            foreach (byte b in data) {
-                c ^= b;
-                for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
-            }
-            return c ^ 0xFFFFFFFF;
         }
     }
 }

@@ -124,20 +124,20 @@ namespace UnityEngine {
 
         /// <summary>Enabled as Unity sees it: the object is active and, for a Behaviour, enabled.</summary>
         internal virtual bool isLive => !destroyed && gameObject.activeInHierarchy;
+
+        /// <summary>Sets an enabled flag, calling OnEnable or OnDisable as the change makes it live or not.</summary>
+        internal void setEnabled(ref bool field, bool value) {
+            if (field == value) return;
+            field = value;
+            if (awoken && gameObject.activeInHierarchy) {
+                if (value) Engine.enable(this); else Engine.disable(this);
+            }
+        }
     }
 
     public class Behaviour : Component {
         private bool _enabled = true;
-        public bool enabled {
-            get => _enabled;
-            set {
-                if (_enabled == value) return;
-                _enabled = value;
-                if (awoken && gameObject.activeInHierarchy) {
-                    if (value) Engine.enable(this); else Engine.disable(this);
-                }
-            }
-        }
+        public bool enabled { get => _enabled; set => setEnabled(ref _enabled, value); }
         internal override bool isLive => base.isLive && _enabled;
     }
 

@@ -21,16 +21,7 @@ namespace UnityEngine {
         public bool isTrigger { get; set; }
 
         /// <summary>A disabled collider takes part in nothing.</summary>
-        public bool enabled {
-            get => _enabled;
-            set {
-                if (_enabled == value) return;
-                _enabled = value;
-                if (awoken && gameObject.activeInHierarchy) {
-                    if (value) Engine.enable(this); else Engine.disable(this);
-                }
-            }
-        }
+        public bool enabled { get => _enabled; set => setEnabled(ref _enabled, value); }
         internal override bool isLive => base.isLive && _enabled;
 
         /// <summary>The Rigidbody on this object or the nearest parent that has one.</summary>
