@@ -13,20 +13,20 @@ public static class Assets {
     public static NetworkDriveConfig ClassicDrive, EndlessDrive, LobbyDrive;
     public static LeaderboardKeys PublicKeys, PrivateKeys;
 
-    /// <summary>The maps: scene, modes, credits to unlock, as the editor's ScenePrefabs asset held them.</summary>
+    /// <summary>The maps: scene (named map_X, as the game names Paris's), modes, credits to unlock, as the editor's ScenePrefabs asset held them.</summary>
     static readonly (Map map, string scene, string display, bool game, bool multiplayer, bool hidden, int credits, GameMode[] modes)[] table = {
         (Map.TITLE_MENU, "Title", "Title", false, false, true, 0, new GameMode[0]),
         (Map.MENU, "Menu", "Menu", false, false, true, 0, new GameMode[0]),
         (Map.MULTIPLAYER_LOBBY, "Lobby", "Lobby", false, false, true, 0, new GameMode[0]),
-        (Map.PARIS, "Paris", "Paris", true, true, false, 0, new[] { Classic, TimeRace, Endless, Multiplayer, M_Pacifist, M_First_To }),
-        (Map.SUBURBS, "Suburbs", "Suburbs", true, true, false, 500, new[] { Classic, TimeRace, Multiplayer, M_Pacifist, M_First_To }),
-        (Map.MIAMI, "Miami", "Miami", true, false, false, 1500, new[] { Classic, TimeRace }),
-        (Map.MUSEUM, "Museum", "Museum", true, false, false, 3000, new[] { Classic, TimeRace }),
-        (Map.RING, "Ring", "Ring", true, false, false, 5000, new[] { Classic, Endless }),
-        (Map.CORIOLIS, "Coriolis", "Coriolis", true, false, false, 8000, new[] { Classic, TimeRace }),
-        (Map.ENDLESS, "Endless", "Endless", true, false, false, 2000, new[] { Endless }),
-        (Map.CAVE, "Cave", "Cave", true, false, false, 0, new[] { Aerial }),
-        (Map.PARIS_NIGHT, "ParisNight", "Paris Night", true, false, true, 0, new[] { Classic, TimeRace, Endless }),
+        (Map.PARIS, "map_Paris", "Paris", true, true, false, 0, new[] { Classic, TimeRace, Endless, Multiplayer, M_Pacifist, M_First_To }),
+        (Map.SUBURBS, "map_Suburbs", "Suburbs", true, true, false, 500, new[] { Classic, TimeRace, Multiplayer, M_Pacifist, M_First_To }),
+        (Map.MIAMI, "map_Miami", "Miami", true, false, false, 1500, new[] { Classic, TimeRace }),
+        (Map.MUSEUM, "map_Museum", "Museum", true, false, false, 3000, new[] { Classic, TimeRace }),
+        (Map.RING, "map_Ring", "Ring", true, false, false, 5000, new[] { Classic, Endless }),
+        (Map.CORIOLIS, "map_Coriolis", "Coriolis", true, false, false, 8000, new[] { Classic, TimeRace }),
+        (Map.ENDLESS, "map_Endless", "Endless", true, false, false, 2000, new[] { Endless }),
+        (Map.CAVE, "map_Cave", "Cave", true, false, false, 0, new[] { Aerial }),
+        (Map.PARIS_NIGHT, "map_ParisNight", "Paris Night", true, false, true, 0, new[] { Classic, TimeRace, Endless }),
     };
 
     public static void Build(StartSettings settings) {

@@ -112,8 +112,7 @@ public static class Boot {
 
         var settings = Make.Go("Settings");
         var graphics = settings.AddComponent<GraphicsSettings>();
-        graphics.postProcessingStacks = ScriptableObject.CreateInstance<PostProcessingStacks>();
-        graphics.postProcessingStacks.stacks = new ScenePostProcessing[0];
+        graphics.postProcessingStacks = SettingsPanels.Stacks();
         settings.AddComponent<global::Settings>().bgMusic = music;
 
         var factoryOfBuses = Make.Go("BusFactory").AddComponent<BusFactory>();

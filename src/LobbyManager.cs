@@ -267,6 +267,7 @@ public class LobbyManager : MonoBehaviourPunCallbacks
     public override void OnConnectedToMaster()
     {
         PhotonNetwork.NickName = SteamManager.Initialized ? SteamFriends.GetPersonaName() : "Anonymous#" + Random.Range(1000, 10000);
+        setPlayerName();
         PhotonNetwork.JoinLobby();
     }
 

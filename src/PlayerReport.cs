@@ -33,6 +33,7 @@ public class PlayerReport
         totalSegmentLost = (int)customProps[BusStats.TOTAL_SEGMENT_LOST_KEY];
         totalSegmentDestroyed = (int)customProps[BusStats.SEGMENTS_DESTROYED_KEY];
         dropOffCount = (int)customProps[BusStats.DROP_OFF_COUNT_KEY];
+        totalPowerUpCount = (int)customProps[BusStats.POWER_UP_COUNT_KEY];
 
         isLocalPlayer = PhotonNetwork.LocalPlayer == player;
         playerName = (string)customProps[BusStats.PLAYER_NAME];

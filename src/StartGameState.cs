@@ -58,6 +58,7 @@ public class StartGameState : GameState
 
     void resetCamera()
     {
+        GameStateHandler.followCam.resetCamera(); // off the old bus (first person rides on it) before that bus is destroyed
         GameStateHandler.followCam.toggleFreezeCamera(false);
         GameStateHandler.followCam.useCameraPreference();
     }

@@ -25,7 +25,7 @@ namespace LeaderboardServer {
         private HttpListener listener;
 
         public int Port { get; private set; }
-        public string Url => "http://127.0.0.1:" + Port + "/";
+        public string Url => "http://127.0.0.1:" + Port;
 
         // port 0 picks a free loopback port (see Port after construction).
         public Server(int port, string recordsPath, string keysPath) {
@@ -50,7 +50,7 @@ namespace LeaderboardServer {
 
         public void Start() {
             listener = new HttpListener();
-            listener.Prefixes.Add(Url);
+            listener.Prefixes.Add(Url + "/");
             listener.Start();
             HttpListener current = listener;
             Task.Run(() => serveLoop(current));

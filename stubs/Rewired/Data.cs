@@ -1,6 +1,7 @@
 // Stand-in for Rewired's UserDataStore (Rewired.Data): the base of a component that saves and loads
 // the players' maps. The one on the "Rewired Input Manager" object is the store in use
-// (ReInput.userDataStore): when it wakes it registers itself and Rewired calls its OnInitialize and
+// (ReInput.userDataStore), kept through scene loads with that object as Rewired keeps its input
+// manager: when it wakes it registers itself and Rewired calls its OnInitialize and
 // Load; controller connections call its OnControllerConnected / OnControllerDisconnected.
 // Also the namespaces the game imports that hold nothing it uses (Rewired.Utils,
 // Rewired.Utils.Interfaces, Rewired.UI.ControlMapper): one internal placeholder each.
@@ -22,7 +23,8 @@ namespace Rewired.Data {
         protected abstract void OnControllerConnected(ControllerStatusChangedEventArgs args);
         protected abstract void OnControllerDisconnected(ControllerStatusChangedEventArgs args);
 
-        void Awake() => ReInput.register(this);
+        // Rewired's input manager, whose object holds the store, keeps that object through scene loads.
+        void Awake() { DontDestroyOnLoad(gameObject); ReInput.register(this); }
         void OnDestroy() => ReInput.unregister(this);
 
         internal void initialize() { OnInitialize(); Load(); }

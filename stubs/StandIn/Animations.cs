@@ -17,6 +17,14 @@ namespace StandIn {
         public static void AddExitTransition(Animator animator, string stateName, float time, string nextState) =>
             animator.exits.Add(new Animator.ExitTransition { state = stateName, time = time, next = nextState });
 
+        /// <summary>While the Animator plays stateName, group's alpha moves to alpha (over seconds for a full 0..1 change) and is held there.</summary>
+        public static void AddFade(Animator animator, string stateName, CanvasGroup group, float alpha, float seconds) =>
+            animator.fades.Add(new Animator.Fade { state = stateName, group = group, alpha = alpha, seconds = seconds });
+
+        /// <summary>While the Animator plays stateName, target is shown (active) or hidden, as a clip animating its active flag does.</summary>
+        public static void AddActivation(Animator animator, string stateName, GameObject target, bool active) =>
+            animator.activations.Add(new Animator.Activation { state = stateName, target = target, active = active });
+
         /// <summary>The state the Animator starts in when enabled (entered now if it has no state yet).</summary>
         public static void SetDefaultState(Animator animator, string stateName) {
             animator.defaultState = stateName ?? "";

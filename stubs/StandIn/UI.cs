@@ -30,7 +30,10 @@ namespace StandIn {
                 handled = true;
             }
             var button = go.GetComponent<Button>();
-            if (button != null) handled |= button.press();
+            // the input module sends the click through ExecuteEvents, which logs a listener's exception
+            if (button != null) {
+                try { handled |= button.press(); } catch (Exception e) { Debug.LogException(e); handled = true; }
+            }
             else if (!handled) handled = ExecuteEvents.Execute<ISubmitHandler>(go, h => h.OnSubmit(new BaseEventData(es)));
             return handled;
         }
@@ -102,11 +105,32 @@ namespace StandIn {
             foreach (var child in t.children.ToArray()) collectTexts(child, found);
         }
 
-        /// <summary>The first active object of that name, preferring a visible one with a Selectable (Button, InputField, ...).</summary>
+        /// <summary>The first active object of that name, preferring a visible one with a Selectable (Button, InputField, ...);
+        /// "Row/Key1" names a Key1 under an object named Row; else a Selectable that shows that text (a copied
+        /// option that the game leaves named "(Clone)").</summary>
         public static GameObject Find(string name) {
             if (string.IsNullOrEmpty(name)) return null;
-            return best(go => go.name == name)
-                ?? best(go => string.Equals(strip(go.name), strip(name), StringComparison.OrdinalIgnoreCase));
+            var found = best(go => named(go, name, (a, b) => a == b))
+                ?? best(go => named(go, name, (a, b) => string.Equals(strip(a), strip(b), StringComparison.OrdinalIgnoreCase)));
+            if (found != null && CanvasGroup.visible(found.transform)) return found;
+            return best(go => go.GetComponent<Selectable>() != null && shows(go, name)) ?? found;
+        }
+
+        static bool shows(GameObject go, string text) {
+            var found = new List<(string name, string text)>();
+            collectTexts(go.transform, found);
+            return found.Any(f => string.Equals(f.text.Trim(), text, StringComparison.OrdinalIgnoreCase));
+        }
+
+        static bool named(GameObject go, string path, Func<string, string, bool> same) {
+            var parts = path.Split('/');
+            var t = go.transform;
+            if (!same(t.gameObject.name, parts[^1])) return false;
+            for (int i = parts.Length - 2; i >= 0; i--) {
+                do t = t.parent; while (t != null && !same(t.gameObject.name, parts[i]));
+                if (t == null) return false;
+            }
+            return true;
         }
 
         /// <summary>Binds a callback to a UI event of the object, as an EventTrigger entry set in the editor does.</summary>

@@ -3,7 +3,8 @@
 // enabled on an active object), the bool parameters set on it, and what the start sets up through
 // StandIn.Animations in place of the controller asset: a default state, a state entered when a bool
 // is set to a value, a state that moves on to another after a time, and animation events that call a
-// method on the object's scripts once a state has run for a time. Play enters a state by name.
+// method on the object's scripts once a state has run for a time, and fades of a CanvasGroup's alpha
+// that a state's clip animates, and objects it shows or hides. Play enters a state by name.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -18,6 +19,12 @@ namespace UnityEngine {
         internal List<EventMark> events = new List<EventMark>();
         internal List<BoolTransition> boolTransitions = new List<BoolTransition>();
         internal List<ExitTransition> exits = new List<ExitTransition>();
+        // a class, so that Instantiate points its group at the copy's
+        [Serializable] internal sealed class Fade { public string state; public CanvasGroup group; public float alpha, seconds; }
+        internal List<Fade> fades = new List<Fade>();
+        // objects that a state's clip shows or hides (it animates their active flag)
+        [Serializable] internal sealed class Activation { public string state; public GameObject target; public bool active; }
+        internal List<Activation> activations = new List<Activation>();
 
         // the running state (Unity starts a copy afresh)
         [NonSerialized] internal string state;
@@ -64,6 +71,12 @@ namespace UnityEngine {
             if (state == null) enter(defaultState);
             stateTime += Time.deltaTime;
             for (int step = 0; step < 16 && runDue(); step++) { }
+            // a clip writes its animated values every frame while its state plays
+            foreach (var f in fades)
+                if (f.state == state && f.group != null)
+                    f.group.alpha = f.seconds <= 0f ? f.alpha : Mathf.MoveTowards(f.group.alpha, f.alpha, Time.deltaTime / f.seconds);
+            foreach (var a in activations)
+                if (a.state == state && a.target != null && a.target.activeSelf != a.active) a.target.SetActive(a.active);
         }
 
         // fires the events that are due and takes a due exit; true if it entered another state

@@ -5,6 +5,7 @@ using System;
 namespace UnityEngine {
     public static class Application {
         static string folder;
+        static Application() { StandIn.Engine.Resetting += () => targetFrameRate = -1; }
         /// <summary>The folder for the game's data; the start sets it from its setting.</summary>
         public static string dataPath {
             get => folder ??= System.IO.Path.Combine(System.IO.Path.GetTempPath(), "busgame");

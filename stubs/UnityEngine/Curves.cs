@@ -11,10 +11,12 @@ namespace UnityEngine
         public float value { get; set; }
     }
 
+    [Serializable] // a game component's curve is copied by Instantiate
     public class AnimationCurve
     {
         private Keyframe[] _keys;
 
+        public AnimationCurve() : this(new Keyframe[0]) { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
         public Keyframe[] keys
@@ -64,6 +66,7 @@ namespace UnityEngine
         public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
     }
 
+    [Serializable]
     public class Gradient
     {
         private GradientColorKey[] _colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };

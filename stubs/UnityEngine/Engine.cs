@@ -106,6 +106,7 @@ namespace StandIn {
             destroyDue();
             InFrame = false;
             SceneManager.loadPending();
+            destroyDue();   // what the new scene destroyed in its Awake is gone before its first Start, as in Unity
         }
 
         /// <summary>Destroys every object, prefabs and kept objects too, and puts time back to zero.</summary>
@@ -223,21 +224,33 @@ namespace StandIn {
             if (obj is Transform tr) obj = tr.gameObject;
             if (obj is GameObject go) {
                 foreach (var child in go.transform.children.ToArray()) destroyNow(child.gameObject);
-                foreach (var c in go.components.Where(c => !(c is Transform)).Reverse().ToArray()) destroyNow(c);
+                // as in Unity, every script hears OnDisable and OnDestroy while its siblings are still on the object
+                var all = go.components.Where(c => !(c is Transform)).Reverse().ToArray();
+                foreach (var c in all) farewell(c);
+                foreach (var c in all) remove(c);
                 go.transform.parent?.children.Remove(go.transform);
                 go.destroyed = go.transform.destroyed = true;
                 gameObjects.Remove(go);
             } else if (obj is Component c) {
-                if (!silent && c.gameObject.activeInHierarchy) disable(c);
-                if (!silent && c.awoken) SendMessage(c, "OnDestroy");
-                c.destroyed = true;
-                components.Remove(c);
-                c.gameObject.components.Remove(c);
-                coroutines.RemoveAll(r => r.owner == c);
-                invokes.RemoveAll(i => i.owner == c);
+                farewell(c);
+                remove(c);
             } else {
                 obj.destroyed = true;
             }
+        }
+
+        static void farewell(Component c) {
+            if (c.destroyed) return;
+            if (!silent && c.gameObject.activeInHierarchy) disable(c);
+            if (!silent && c.awoken) SendMessage(c, "OnDestroy");
+        }
+
+        static void remove(Component c) {
+            c.destroyed = true;
+            components.Remove(c);
+            c.gameObject.components.Remove(c);
+            coroutines.RemoveAll(r => r.owner == c);
+            invokes.RemoveAll(i => i.owner == c);
         }
 
         /// <summary>Destroys the objects of the scene being left: all but kept ones and prefabs.</summary>
