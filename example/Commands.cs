@@ -12,7 +12,7 @@ public class Commands {
     const string Help = @"commands:
   help                          this list
   wait <seconds>                run frames for that much game time
-  click <object name>           click that active button
+  click <object name>           click that active button (and run 0.1 s)
   select <object name>          select it in the EventSystem
   key <key name> [seconds]      press a key for one frame, or hold it
   type <object name> <text>     set an input field's text
@@ -73,7 +73,7 @@ public class Commands {
         var go = Widgets.Find(name);
         if (go == null) { output.WriteLine("no object named " + name); return; }
         if (!action(go) && failure != "") output.WriteLine(failure + ": " + name);
-        Engine.Frame();
+        Engine.Run(0.1f); // a click takes a moment: what it opens has begun to show
     }
 
     void show() {

@@ -1,6 +1,6 @@
 // The game maps' scenes. Paris (and Paris Night) is one street along +z: the bus starts at its south
 // end, and a plain drive (no keys: the bus keeps its minimum speed) passes the bus stop (z 80), then
-// the drop-off (z 200), then meets the wall at its north end (z 300). A side street on the left
+// the drop-offs (z 185 to 215), then meets the wall at its north end (z 300). A side street on the left
 // (x < -14, z 30..80) leads to the trigger that loads Paris Night. The Cave is a closed hall whose
 // water rises from the floor (Aerial). The other maps share an arena of stops and drop-offs around the start.
 using MapNames;
@@ -32,7 +32,8 @@ public static partial class Rounds {
         wall("SouthWall", new Vector3(0, 20, -30.5f), new Vector3(30, 40, 1));
         wall("NorthWall", new Vector3(0, 20, 300.5f), new Vector3(30, 40, 1));
         busStops(new Vector3(0, 0, 80));
-        dropOffs(new[] { ("drop_off_louvre", new Vector3(0, 0, 200)) });
+        // three along the street, so that a plain drive meets whichever is open and multiplayer keeps two open with one to move to
+        dropOffs(new[] { ("drop_off_opera", new Vector3(0, 0, 185)), ("drop_off_louvre", new Vector3(0, 0, 200)), ("drop_off_notre_dame", new Vector3(0, 0, 215)) });
         if (map == Map.PARIS) {
             var night = trigger("NightParisGate", new Vector3(-40, 0, 55), new Vector3(8, 8, 50));
             night.AddComponent<EasterNightParis>();

@@ -50,6 +50,7 @@ public class SinglePlayerMenu : MonoBehaviour
     confirmStart.onDecline += () =>
     {
       CanvasGroupHelper.turnOff(overlay);
+      popUpModals.Clear(); // the prompt's close entry goes with it, however it was declined
     };
     confirmStart.onConfirm += startGame;
     confirmStart.onHide += () =>

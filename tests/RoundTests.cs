@@ -47,7 +47,7 @@ public class RoundTests {
         screen = game.Show();
         Assert.Contains("BusCount: 2", screen);
         Assert.Contains("Seats: 0", screen);
-        Assert.True(target.gameObject.activeSelf, "the drop-off opened again after Paris's delay");
+        Assert.NotNull(Object.FindObjectOfType<DropOff>()); // the next drop-off opened after Paris's delay
         Assert.InRange(speed, 9, 12);
 
         game.Run("wait 5");
