@@ -56,6 +56,33 @@ public static class Make {
         return g;
     }
 
+    /// <summary>A panel faded out and closed to input, as CanvasGroupHelper.turnOff leaves it.</summary>
+    public static CanvasGroup Hidden(string name, Transform parent) {
+        var group = Panel(name, parent, 0);
+        group.interactable = group.blocksRaycasts = false;
+        return group;
+    }
+
+    /// <summary>A Text showing its term's translation.</summary>
+    public static Text Label(string name, Transform parent, string term) {
+        var text = Text(name, parent);
+        text.gameObject.AddComponent<I2.Loc.Localize>().Term = term;
+        return text;
+    }
+
+    /// <summary>A Button whose label shows its term's translation.</summary>
+    public static Button Button(string name, Transform parent, UnityEngine.Events.UnityAction onClick, string label, string term) {
+        var b = Button(name, parent, onClick, label);
+        b.transform.Find(name).gameObject.AddComponent<I2.Loc.Localize>().Term = term;
+        return b;
+    }
+
+    public static TMPro.TextMeshProUGUI Tmp(string name, Transform parent, string text = "") {
+        var t = Ui(name, parent).AddComponent<TMPro.TextMeshProUGUI>();
+        t.text = text;
+        return t;
+    }
+
     /// <summary>A silent clip standing for a sound the game plays.</summary>
     public static AudioClip Clip(string name) => AudioClip.Create(name, 44100, 1, 44100, false);
 

@@ -79,7 +79,7 @@ public static class Menu {
 
     // The prompt that names the chosen map: Confirm starts the round, Decline closes it.
     static void prompt(Transform canvas) {
-        var group = hidden("ConfirmStart", canvas);
+        var group = Make.Hidden("ConfirmStart", canvas);
         var confirm = group.gameObject.AddComponent<ConfirmStartUI>();
         confirm.group = group;
         var text = Make.Text("Prompt", group.transform);
@@ -103,8 +103,8 @@ public static class Menu {
         picker.fillButton = Make.Button("Color", picker.transform);
         var color = picker.fillButton.gameObject.AddComponent<Image>();
         select.desiredColor = color;
-        picker.colorPickerOverlay = hidden("ColorOverlay", picker.transform);
-        picker.colorPickerArea = hidden("ColorArea", picker.transform);
+        picker.colorPickerOverlay = Make.Hidden("ColorOverlay", picker.transform);
+        picker.colorPickerArea = Make.Hidden("ColorArea", picker.transform);
         ((RectTransform)picker.colorPickerArea.transform).sizeDelta = new Vector2(300, 300);
         // the picker control: it opens on the current colour; a channel's slider sets that channel, then the bus takes the colour
         for (int i = 0; i < 3; i++) {
@@ -132,7 +132,7 @@ public static class Menu {
 
     // The career view: the maps with a leaderboard, the types ALL_TIME, WEEKLY and PERSONAL, and ten rows.
     static LeaderboardView leaderboard(Transform canvas) {
-        var group = hidden("Leaderboard", canvas);
+        var group = Make.Hidden("Leaderboard", canvas);
         var view = group.gameObject.AddComponent<LeaderboardView>();
         view.sceneConfigs = Assets.Maps;
         view.background = Make.Ui("Background", Make.Ui("LeaderboardBackdrop", canvas).transform).AddComponent<Image>();
@@ -243,10 +243,4 @@ public static class Menu {
         row.length = Make.Text("Length", row.transform);
     }
 
-    /// <summary>A panel faded out and closed to input, as CanvasGroupHelper.turnOff leaves it.</summary>
-    static CanvasGroup hidden(string name, Transform parent) {
-        var group = Make.Panel(name, parent, 0);
-        group.interactable = group.blocksRaycasts = false;
-        return group;
-    }
 }

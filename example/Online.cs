@@ -156,8 +156,8 @@ public static class Online {
         hud.boostMeter.jumpTimer = Make.Text("Jump", hud.boostMeter.transform);
         Make.Fill(hud.boostMeter);
         hud.busSeats = Make.Ui("BusSeats", h).AddComponent<BusSeatIndicator>();
-        Boot.set(hud.busSeats, "passengerCount", tmp("Seats", hud.busSeats.transform));
-        Boot.set(hud.busSeats, "passengerIcon", tmp("SeatsIcon", hud.busSeats.transform));
+        Boot.set(hud.busSeats, "passengerCount", Make.Tmp("Seats", hud.busSeats.transform));
+        Boot.set(hud.busSeats, "passengerIcon", Make.Tmp("SeatsIcon", hud.busSeats.transform));
         hud.busSeats.fullBusSign = Make.Text("BusFull", hud.busSeats.transform, "BUS FULL").gameObject;
         hud.busSeats.fullBusSign.SetActive(false);
         Make.Fill(hud.busSeats);
@@ -214,8 +214,6 @@ public static class Online {
         c.text.gameObject.SetActive(false);
         return c;
     }
-
-    static TextMeshProUGUI tmp(string name, Transform parent) => Make.Ui(name, parent).AddComponent<TextMeshProUGUI>();
 
     static Localize localized(string name, Transform parent, string term) {
         var l = Make.Text(name, parent).gameObject.AddComponent<Localize>();

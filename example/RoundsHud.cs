@@ -24,17 +24,17 @@ public static partial class Rounds {
         Boot.set(handler, "hudCanvas", canvas);
         var count = Make.Panel("BusCountPanel", c).gameObject.AddComponent<BusCountUI>();
         count.group = count.GetComponent<CanvasGroup>();
-        label("BusCountLabel", count.transform, "hud_bus_count");
-        Boot.set(count, "busCount", tmp("BusCount", count.transform, "0"));
-        Boot.set(count, "busCountIcon", tmp("BusIcon", count.transform, ""));
+        Make.Label("BusCountLabel", count.transform, "hud_bus_count");
+        Boot.set(count, "busCount", Make.Tmp("BusCount", count.transform, "0"));
+        Boot.set(count, "busCountIcon", Make.Tmp("BusIcon", count.transform, ""));
         handler.busCount = count;
 
         var seats = Make.Ui("SeatIndicator", c).AddComponent<BusSeatIndicator>();
         seats.fill = Make.Ui("SeatFill", seats.transform).AddComponent<Image>();
-        seats.fullBusSign = label("Full", seats.transform, "hud_bus_full").gameObject;
+        seats.fullBusSign = Make.Label("Full", seats.transform, "hud_bus_full").gameObject;
         seats.fullBusSign.SetActive(false);
-        Boot.set(seats, "passengerCount", tmp("Seats", seats.transform, "0"));
-        Boot.set(seats, "passengerIcon", tmp("SeatIcon", seats.transform, ""));
+        Boot.set(seats, "passengerCount", Make.Tmp("Seats", seats.transform, "0"));
+        Boot.set(seats, "passengerIcon", Make.Tmp("SeatIcon", seats.transform, ""));
         handler.busSeats = seats;
 
         var boost = Make.Panel("BoostMeter", c).gameObject.AddComponent<BoostMeter>();
@@ -54,19 +54,19 @@ public static partial class Rounds {
         dropOff.speedMultiplier = 1200;
         handler.dropOffHUD = dropOff;
 
-        var keepMoving = hidden("KeepMovingPanel", c).gameObject.AddComponent<KeepMovingPanel>();
+        var keepMoving = Make.Hidden("KeepMovingPanel", c).gameObject.AddComponent<KeepMovingPanel>();
         keepMoving.panel = keepMoving.GetComponent<CanvasGroup>();
-        label("KeepMovingLabel", keepMoving.transform, "hud_keep_moving");
+        Make.Label("KeepMovingLabel", keepMoving.transform, "hud_keep_moving");
         keepMoving.endTimerValue = Make.Text("KeepMoving", keepMoving.transform);
         handler.keepMovingPanel = keepMoving;
         miniMap(c);
 
         // the map's name as the round starts, and the fade from black
-        var title = hidden("MapTitle", t).gameObject.AddComponent<TitleAnim>();
+        var title = Make.Hidden("MapTitle", t).gameObject.AddComponent<TitleAnim>();
         title.group = title.GetComponent<CanvasGroup>();
         title.mapName = Make.Text("MapName", title.transform).gameObject.AddComponent<Localize>();
         anims.mapNameAnim = title;
-        anims.fadeBg = hidden("FadeIn", t);
+        anims.fadeBg = Make.Hidden("FadeIn", t);
 
         var backdrop = Make.Ui("Backdrop", t);
         backdrop.SetActive(false);
@@ -75,7 +75,7 @@ public static partial class Rounds {
         handler.menu = pauseMenu(t);
         handler.flyCamHud = flyCamHud(t);
 
-        var snack = hidden("Snackbar", t);
+        var snack = Make.Hidden("Snackbar", t);
         var snackbar = snack.gameObject.AddComponent<SlideSnackbarUI>();
         Boot.set(snackbar, "group", snack);
         Boot.set(snackbar, "panel", (RectTransform)snack.transform);
@@ -85,8 +85,8 @@ public static partial class Rounds {
         Boot.set(handler, "autoSaveUI", snackbar);
 
         // the controls help that ControllerUIEvents finds, and the focus targets it moves between
-        var help = hidden("ControlsHelp", t).gameObject.AddComponent<ControlUI>();
-        label("ControlsHelpText", help.transform, "hud_controls_help");
+        var help = Make.Hidden("ControlsHelp", t).gameObject.AddComponent<ControlUI>();
+        Make.Label("ControlsHelpText", help.transform, "hud_controls_help");
         help.returnButton = button("Return", help.transform, null, "hud_back");
         var focus = root.AddComponent<ControllerUIEvents>();
         var menu = handler.menu.options;
@@ -122,20 +122,20 @@ public static partial class Rounds {
     }
 
     static GameOverUi gameOver(Transform parent) {
-        var group = hidden("GameOver", parent);
+        var group = Make.Hidden("GameOver", parent);
         var g = group.transform;
         var over = group.gameObject.AddComponent<GameOverUi>();
         over.group = group;
-        label("GameOverTitle", g, "hud_game_over");
-        over.newScoreLabel = label("NewBest", g, "hud_new_best").gameObject;
+        Make.Label("GameOverTitle", g, "hud_game_over");
+        over.newScoreLabel = Make.Label("NewBest", g, "hud_new_best").gameObject;
         over.newScoreLabel.SetActive(false);
-        label("LengthLabel", g, "hud_length");
+        Make.Label("LengthLabel", g, "hud_length");
         over.endGrowth = Make.Text("Length", g);
-        label("ScoreLabel", g, "hud_score");
+        Make.Label("ScoreLabel", g, "hud_score");
         over.endScore = Make.Text("Score", g);
-        label("PlayTimeLabel", g, "hud_play_time");
+        Make.Label("PlayTimeLabel", g, "hud_play_time");
         over.playTimeValue = Make.Text("PlayTime", g);
-        label("BestLengthLabel", g, "hud_best_length");
+        Make.Label("BestLengthLabel", g, "hud_best_length");
         over.bestBusLength = Make.Text("BestLength", g);
         var nav = over.nav = group.gameObject.AddComponent<GameOverMenuNav>();
         nav.playAgain = button("PlayAgain", g, null, "hud_play_again");
@@ -143,11 +143,11 @@ public static partial class Rounds {
         nav.leaderboard = button("Leaderboard", g, null, "hud_leaderboard");
         nav.mainMenu = button("MainMenu", g, null, "hud_main_menu");
 
-        var board = hidden("LeaderboardPanel", parent);
+        var board = Make.Hidden("LeaderboardPanel", parent);
         var ui = over.leaderboardUI = board.gameObject.AddComponent<InGameLeaderboardUI>();
         ui.group = board;
-        label("LeaderboardTitle", board.transform, "hud_leaderboard");
-        ui.loading = label("LeaderboardLoading", board.transform, "hud_loading").gameObject;
+        Make.Label("LeaderboardTitle", board.transform, "hud_leaderboard");
+        ui.loading = Make.Label("LeaderboardLoading", board.transform, "hud_loading").gameObject;
         ui.recordContainer = Make.Ui("Records", board.transform).transform;
         ui.backButton = button("Back", board.transform, null, "hud_back");
         var record = Make.Ui("Record", Engine.Assets).AddComponent<LeaderboardRecord>();
@@ -160,7 +160,7 @@ public static partial class Rounds {
 
     static MultiplayerMenuUI pauseMenu(Transform parent) {
         var menu = Make.Ui("PauseMenu", parent).AddComponent<MultiplayerMenuUI>();
-        var group = hidden("PauseOptions", menu.transform);
+        var group = Make.Hidden("PauseOptions", menu.transform);
         var g = group.transform;
         var options = menu.options = group.gameObject.AddComponent<MultiplayerMenuOptions>();
         options.group = group;
@@ -178,24 +178,24 @@ public static partial class Rounds {
         name.playerName = Make.Text("PlayerName", name.transform);
         options.playerNames.prefab = name.gameObject;
 
-        var confirmGroup = hidden("ConfirmLeave", menu.transform);
+        var confirmGroup = Make.Hidden("ConfirmLeave", menu.transform);
         var confirm = menu.confirmLeave = options.confirmLeave = confirmGroup.gameObject.AddComponent<ConfirmLeave>();
         confirm.group = confirmGroup;
-        Boot.set(confirm, "prompt", label("LeavePrompt", confirm.transform, "hud_leave_prompt"));
+        Boot.set(confirm, "prompt", Make.Label("LeavePrompt", confirm.transform, "hud_leave_prompt"));
         confirm.returnToLobby = button("Confirm", confirm.transform, null, "hud_yes");
         confirm.firstSelected = button("Cancel", confirm.transform, options.closeConfirmLeave, "hud_no");
 
-        menu.tutorial = hidden("Tutorial", menu.transform);
-        label("TutorialText", menu.tutorial.transform, "hud_tutorial");
+        menu.tutorial = Make.Hidden("Tutorial", menu.transform);
+        Make.Label("TutorialText", menu.tutorial.transform, "hud_tutorial");
         menu.tutorialFirstSelected = button("GotIt", menu.tutorial.transform, menu.turnOffTutorial, "hud_back");
         return menu;
     }
 
     static FlyCamHUD flyCamHud(Transform parent) {
-        var group = hidden("FlyCamHUD", parent);
+        var group = Make.Hidden("FlyCamHUD", parent);
         var fly = group.gameObject.AddComponent<FlyCamHUD>();
         Boot.set(fly, "group", group);
-        label("FlyCamHint", group.transform, "hud_fly_cam_hint");
+        Make.Label("FlyCamHint", group.transform, "hud_fly_cam_hint");
         var shot = group.gameObject.AddComponent<Screenshot>();
         shot.panel = group;
         shot.screenshotBorder = Make.Panel("ScreenshotBorder", parent, 0);
@@ -207,7 +207,7 @@ public static partial class Rounds {
         var root = Make.Ui("TimeRaceHUD", Engine.Assets);
         var hud = root.AddComponent<TimeRaceHUD>();
         var ui = hud.timeRaceUI = Make.Ui("TimeRace", root.transform).AddComponent<TimeRaceUI>();
-        label("ClockLabel", ui.transform, "hud_time_left");
+        Make.Label("ClockLabel", ui.transform, "hud_time_left");
         ui.time = Make.Text("Clock", ui.transform, "30.0");
         ui.timerWarn = ui.gameObject.AddComponent<FlickerWarn>();
         ui.timerWarn.textToFlicker = ui.time;
@@ -218,31 +218,12 @@ public static partial class Rounds {
 
     // ---- small UI helpers ----
 
-    /// <summary>A panel faded out and closed to input, as CanvasGroupHelper.turnOff leaves it.</summary>
-    static CanvasGroup hidden(string name, Transform parent) {
-        var group = Make.Panel(name, parent, 0);
-        group.interactable = group.blocksRaycasts = false;
-        return group;
-    }
-
     /// <summary>A button with a localized label that sounds on hover and select as the game's buttons do.</summary>
     static Button button(string name, Transform parent, UnityAction onClick, string term) {
-        var b = Make.Button(name, parent, onClick);
-        b.transform.Find(name).gameObject.AddComponent<Localize>().Term = term;
+        var b = Make.Button(name, parent, onClick, null, term);
         b.gameObject.AddComponent<UIHoverSound>();
         b.gameObject.AddComponent<UISelectSound>();
         return b;
     }
 
-    static Text label(string name, Transform parent, string term) {
-        var text = Make.Text(name, parent);
-        text.gameObject.AddComponent<Localize>().Term = term;
-        return text;
-    }
-
-    static TextMeshProUGUI tmp(string name, Transform parent, string text) {
-        var t = Make.Ui(name, parent).AddComponent<TextMeshProUGUI>();
-        t.text = text;
-        return t;
-    }
 }

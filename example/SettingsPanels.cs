@@ -33,28 +33,28 @@ public static class SettingsPanels {
     }
 
     static void settings(Transform canvas) {
-        var group = hidden("SettingsPanel", canvas);
+        var group = Make.Hidden("SettingsPanel", canvas);
         var ui = group.gameObject.AddComponent<SettingsUI>();
         var nav = group.gameObject.AddComponent<SettingsUiNav>();
         ui.canvasGroup = group;
         nav.settingsUI = ui;
-        label("SettingsTitle", group.transform, "settings_title");
+        Make.Label("SettingsTitle", group.transform, "settings_title");
         ui.firstSelected = tab("Audio", group.transform, nav, 0).gameObject;
         tab("Graphics", group.transform, nav, 1);
         ui.container = Make.Ui("Pages", group.transform).transform;
         nav.audioOn = new[] { audio(ui.container) };
         nav.graphicsOn = new[] { graphics(ui.container) };
         nav.empty = new GameObject[0];
-        label("LanguageLabel", group.transform, "settings_language");
+        Make.Label("LanguageLabel", group.transform, "settings_language");
         Boot.set(ui, "languageDropdown", Make.Ui("Language", group.transform).AddComponent<Dropdown>());
-        button("Close", group.transform, ui.turnOffMenu, "settings_close");
+        Make.Button("Close", group.transform, ui.turnOffMenu, null, "settings_close");
     }
 
     static GameObject audio(Transform pages) {
         var page = Make.Ui("AudioPage", pages);
         var ui = page.AddComponent<AudioSettingsUI>();
         foreach (var (name, field) in new[] { ("Effects", "sfx"), ("Music", "bgm"), ("UI", "ui") }) {
-            label(name + "Label", page.transform, "settings_" + name.ToLower());
+            Make.Label(name + "Label", page.transform, "settings_" + name.ToLower());
             var slider = Make.Ui(name, page.transform).AddComponent<Slider>();
             slider.maxValue = 100;
             slider.wholeNumbers = true;
@@ -68,44 +68,44 @@ public static class SettingsPanels {
         var page = Make.Ui("GraphicsPage", pages);
         var ui = page.AddComponent<GraphicSettingsUI>();
         foreach (var (name, field) in new[] { ("Quality", "graphics"), ("Resolution", "resolutions"), ("Fps", "fps"), ("Display", "fullScreenModes") }) {
-            label(name + "Label", page.transform, "settings_" + name.ToLower());
+            Make.Label(name + "Label", page.transform, "settings_" + name.ToLower());
             Boot.set(ui, field, Make.Ui(name, page.transform).AddComponent<Dropdown>());
         }
         return page;
     }
 
     static void keyBindings(Transform canvas) {
-        var group = hidden("KeyBindings", canvas);
+        var group = Make.Hidden("KeyBindings", canvas);
         var go = group.gameObject;
         var rebind = go.AddComponent<RebindController>();
         var display = go.AddComponent<KeyBindDisplay>();
-        label("ControlsTitle", go.transform, "input_controls");
+        Make.Label("ControlsTitle", go.transform, "input_controls");
         Boot.set(rebind, "cGroup", group);
         Boot.set(rebind, "keyBindDisplay", display);
         Boot.set(rebind, "keyBindPlayerPrefs", go.AddComponent<KeyBindPlayerPrefs>());
         Boot.set(rebind, "_inputMapEventHandler", go.AddComponent<InputMapEventHandler>());
-        Boot.set(rebind, "pcBinds", button("Keyboard", go.transform, null, "input_keyboard"));
-        Boot.set(rebind, "joystickBinds", button("Controller", go.transform, null, "input_controller"));
+        Boot.set(rebind, "pcBinds", Make.Button("Keyboard", go.transform, null, null, "input_keyboard"));
+        Boot.set(rebind, "joystickBinds", Make.Button("Controller", go.transform, null, null, "input_controller"));
         display.pcView = view("KeyboardBindings", go.transform);
         display.joystickView = view("ControllerBindings", go.transform);
         prefabs();
         Boot.set(display, "actionRowPrefab", pcRow);
         Boot.set(display, "joystickActionRowPrefab", padRow);
         Boot.set(display, "actionCategoryPrefab", category);
-        Boot.set(rebind, "restoreDefault", button("RestoreDefault", go.transform, null, "input_restore_default"));
-        Boot.set(rebind, "done", button("Done", go.transform, null, "input_done"));
+        Boot.set(rebind, "restoreDefault", Make.Button("RestoreDefault", go.transform, null, null, "input_restore_default"));
+        Boot.set(rebind, "done", Make.Button("Done", go.transform, null, null, "input_done"));
 
-        var confirmGroup = hidden("ConfirmRestore", go.transform);
+        var confirmGroup = Make.Hidden("ConfirmRestore", go.transform);
         var confirm = confirmGroup.gameObject.AddComponent<ConfirmLeave>();
         confirm.group = confirmGroup;
         Boot.set(confirm, "prompt", Make.Text("Prompt", confirm.transform));
-        confirm.returnToLobby = button("Confirm", confirm.transform, null, "input_confirm");
-        confirm.firstSelected = button("Cancel", confirm.transform, confirm.close, "input_cancel");
+        confirm.returnToLobby = Make.Button("Confirm", confirm.transform, null, null, "input_confirm");
+        confirm.firstSelected = Make.Button("Cancel", confirm.transform, confirm.close, null, "input_cancel");
         Boot.set(rebind, "confirmLeave", confirm);
 
-        var pollGroup = hidden("KeyPolling", go.transform);
+        var pollGroup = Make.Hidden("KeyPolling", go.transform);
         var poll = pollGroup.gameObject.AddComponent<KeyPollingUI>();
-        label("PollingPrompt", poll.transform, "input_press_a_key");
+        Make.Label("PollingPrompt", poll.transform, "input_press_a_key");
         Boot.set(poll, "group", pollGroup);
         Boot.set(poll, "textUI", Make.Text("Countdown", poll.transform));
         Boot.set(rebind, "keyPollingUI", poll);
@@ -113,7 +113,7 @@ public static class SettingsPanels {
 
     /// <summary>A binding list (keyboard and mouse, or controller): rows are drawn under its Content.</summary>
     static KeyBindView view(string name, Transform parent) {
-        var group = hidden(name, parent);
+        var group = Make.Hidden(name, parent);
         var v = group.gameObject.AddComponent<KeyBindView>();
         Boot.set(v, "cGroup", group);
         v.contentRoot = Make.Ui("Content", group.transform).transform;
@@ -153,32 +153,14 @@ public static class SettingsPanels {
         return b;
     }
 
-    /// <summary>A panel faded out and closed to input, as CanvasGroupHelper.turnOff leaves it.</summary>
-    static CanvasGroup hidden(string name, Transform parent) {
-        var group = Make.Panel(name, parent, 0);
-        group.interactable = group.blocksRaycasts = false;
-        return group;
-    }
-
     static Button tab(string name, Transform parent, SettingsUiNav nav, int index) {
-        var call = button(name, parent, null, "settings_" + name.ToLower()).gameObject.AddComponent<NavTab>();
+        var call = Make.Button(name, parent, null, null, "settings_" + name.ToLower()).gameObject.AddComponent<NavTab>();
         call.nav = nav;
         call.tab = index;
         call.GetComponent<Button>().onClick.AddListener(call.open);
         return call.GetComponent<Button>();
     }
 
-    static Button button(string name, Transform parent, UnityAction onClick, string term) {
-        var b = Make.Button(name, parent, onClick);
-        b.GetComponentInChildren<Text>(true).gameObject.AddComponent<Localize>().Term = term;
-        return b;
-    }
-
-    static Text label(string name, Transform parent, string term) {
-        var text = Make.Text(name, parent);
-        text.gameObject.AddComponent<Localize>().Term = term;
-        return text;
-    }
 }
 
 /// <summary>A settings tab's click: SettingsUiNav.navOnClick(tab), the call with an argument that the editor stores on the button.</summary>
