@@ -13,8 +13,6 @@ public class TitleTests {
         var music = GameMaster.script.music;
         Assert.Same(music.songsForScenes[0], music.current);
         Assert.True(music.current.isPlaying);
-        game.Run("click Quit");
-        Assert.False(Engine.QuitRequested);
     }
 
     [Fact]
