@@ -43,7 +43,7 @@ public static partial class Rounds {
     static void cave() {
         spawns(new Vector3(0, 0.05f, -150), new Vector3(20, 0.05f, -150), new Vector3(-20, 0.05f, -150), new Vector3(40, 0.05f, -150));
         box(200);
-        busStops(new Vector3(0, 0, -80), new Vector3(80, 0, 40), new Vector3(-80, 0, 40));
+        busStops(new Vector3(0, 0, -110), new Vector3(0, 0, -80), new Vector3(0, 0, -50)); // in a row: the drive to the drop-off meets a lit one
         dropOffs(new[] { ("drop_off_cave_ledge", Vector3.zero) });
         // the water: its surface is the CaveWater's height (the floor's at first); the volume below slows what enters it
         var water = Make.Go("CaveWater");

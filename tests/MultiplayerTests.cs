@@ -37,10 +37,12 @@ public class MultiplayerTests {
     /// <summary>Starts the round from the queue and waits out the count-down.</summary>
     static void start(Game game) => game.Run("key Return", "wait 4.2");
 
-    /// <summary>Drives through the first bus stop, then on into an open drop-off.</summary>
+    /// <summary>Drives through a lit bus stop, then on into an open drop-off.</summary>
     static void deliver(Game game) {
         var bus = NetworkPlayer.LocalPlayerInstance;
-        game.Run("key W 3");
+        var stop = Object.FindObjectsOfType<BusStopZone>().First(z => z.indicator.activeSelf);
+        bus.transform.position = stop.transform.position - bus.transform.forward * 12;
+        game.Run("key W 1");
         for (int i = 0; i < 180 && bus.bus.passengerCount == 0; i++) Engine.Frame();
         Assert.True(bus.bus.passengerCount > 0);
         var dropOff = DropOffManager.script.activeDropOffs.First();
