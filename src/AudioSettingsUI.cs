@@ -23,6 +23,9 @@ public class AudioSettingsUI : MonoBehaviour
         sfxSlider.value = ConfigHandler.Config.sfxLevel;
         bgmSlider.value = ConfigHandler.Config.bgmLevel;
         uiSlider.value = ConfigHandler.Config.uiLevel;
+        sfxValue.text = $"{ConfigHandler.Config.sfxLevel}";
+        bgmValue.text = $"{ConfigHandler.Config.bgmLevel}";
+        uiValue.text = $"{ConfigHandler.Config.uiLevel}";
     }
 
     void BindSlideEventHandlers()

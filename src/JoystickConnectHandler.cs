@@ -3,6 +3,9 @@ using Rewired;
 
 public class JoystickConnectHandler
 {
+    private Action<ControllerStatusChangedEventArgs> _onConnected;
+    private Action<ControllerStatusChangedEventArgs> _onDisconnected;
+
     public JoystickConnectHandler(Action joystickConnected, Action joystickDisconnected)
     {
         RegisterOnConnect(joystickConnected, joystickDisconnected);
@@ -10,19 +13,27 @@ public class JoystickConnectHandler
 
     private void RegisterOnConnect(Action joystickConnected, Action joystickDisconnected)
     {
-        ReInput.ControllerConnectedEvent += (controllerEvent) =>
+        _onConnected = (controllerEvent) =>
         {
             if (controllerEvent.controllerType == ControllerType.Joystick)
             {
                 joystickConnected.Invoke();
             }
         };
-        ReInput.ControllerDisconnectedEvent += (controllerEvent) =>
+        _onDisconnected = (controllerEvent) =>
         {
             if (controllerEvent.controllerType == ControllerType.Joystick)
             {
                 joystickDisconnected.Invoke();
             }
         };
+        ReInput.ControllerConnectedEvent += _onConnected;
+        ReInput.ControllerDisconnectedEvent += _onDisconnected;
+    }
+
+    public void Unregister()
+    {
+        ReInput.ControllerConnectedEvent -= _onConnected;
+        ReInput.ControllerDisconnectedEvent -= _onDisconnected;
     }
 }

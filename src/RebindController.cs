@@ -40,6 +40,11 @@ public class RebindController : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        _joystickConnectHandler?.Unregister();
+    }
+
     private void Start()
     {
         StartCoroutine(DelayStartAfterInputInitialize());
@@ -115,6 +120,7 @@ public class RebindController : MonoBehaviour
         Debug.Log("JoystickConnected");
         var prefs = keyBindPlayerPrefs.Load(ReInput.players.GetPlayer(0));
         joystickBinds.gameObject.SetActive(true);
+        keyBindDisplay.joystickView.Clear();
         keyBindDisplay.DrawJoystick(prefs);
         keyBindDisplay.joystickView.Hide();
     }
@@ -160,6 +166,7 @@ public class RebindController : MonoBehaviour
         }
 
         ReInput.userDataStore.Save();
+        keyBindDisplay.Redraw(keyBindPlayerPrefs.Load(player));
         Debug.Log("RestoreDefault");
     }
 }

@@ -80,11 +80,15 @@ public class SettingsTests {
             game.Run("click Close", "wait 0.5");
             Assert.DoesNotContain("MusicVolume", game.Show());
         }
-        using (var game = new Game(folder)) {
+        using (var game = lobby(folder, settings: true)) {
             var mixers = AudioMixers.script;
             Assert.Equal(-3f, volume(mixers.bgm), 3);
             Assert.Equal(-100f, volume(mixers.gameSounds));
             Assert.Equal(15f, volume(mixers.ui), 3);
+            var shown = game.Show();
+            Assert.Contains("MusicVolume: 40\n", shown);
+            Assert.Contains("EffectsVolume: 0\n", shown);
+            Assert.Contains("UIVolume: 100\n", shown);
         }
     }
 
@@ -215,9 +219,13 @@ public class SettingsTests {
         Assert.DoesNotContain("Prompt:", game.Show());
         Assert.True(player.GetButton("Jump"));
         game.Run("click RestoreDefault", "click Confirm", "key J");
-        Assert.DoesNotContain("Prompt:", game.Show());
+        var shown = game.Show();
+        Assert.DoesNotContain("Prompt:", shown);
+        Assert.Contains("Action: Jump\nKey1: Space\n", shown);
         Assert.False(player.GetButton("Jump"));
         game.Run("key Space");
+        Assert.True(player.GetButton("Jump"));
+        game.Run("click Jump-7/Key1", "key K", "key K");
         Assert.True(player.GetButton("Jump"));
     }
 
@@ -229,6 +237,10 @@ public class SettingsTests {
         var shown = game.Show();
         Assert.Contains("Action: Jump\nPad: A-7\n", shown);
         Assert.DoesNotContain("Key1:", shown);
+        Assert.DoesNotContain("Pad: -7\n", shown);
+        game.Run("click Jump-7/Pad");
+        Assert.Contains("PollingPrompt:", game.Show());
+        game.Run("wait 5.1");
         game.Run("click RestoreDefault", "click Confirm", "key J");
         Assert.True(player.GetButton("Jump"));
         game.Run("joystick disconnect", "wait 0.5");
@@ -240,8 +252,7 @@ public class SettingsTests {
 
     [Fact]
     public void ThePauseMenuOpensSettingsAndBindingsThatApplyInTheRoundAtOnce() {
-        using var game = new Game();
-        game.Run("key Space", "wait 0.5");
+        using var game = lobby();
         GameMaster.gameModeConfig.gameMode = GameMode.Classic;
         GameMaster.script.LoadScene(Map.PARIS);
         game.Run("wait 4", "key Escape", "wait 0.5", "click Settings", "wait 0.5", "click Graphics", "set Quality 2");
@@ -254,5 +265,6 @@ public class SettingsTests {
         Assert.Equal(0f, boost.jumpCoolDown);
         game.Run("key J", "wait 0.1");
         Assert.True(boost.jumpCoolDown > 0);
+        Assert.DoesNotContain("Pad:", game.Run("joystick connect", "show"));
     }
 }
