@@ -35,7 +35,7 @@ public static partial class Rounds {
         TimeRaceHud = timeRaceHud();
     }
 
-    /// <summary>The round's camera: chase camera, fly cam (off until the fly-cam state), start animation; the Cave's also checks for water.</summary>
+    /// <summary>The round's camera: chase camera, fly cam (off until the fly-cam state); the Cave's also checks for water.</summary>
     static GameObject mapCamera(string name, bool underwater) {
         var go = Make.Prefab(name);
         go.tag = "MainCamera";
@@ -43,7 +43,6 @@ public static partial class Rounds {
         go.AddComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>();
         go.AddComponent<NetworkCamera>();
         go.AddComponent<FlyCam>().enabled = false;
-        go.AddComponent<CameraStartAnim>();
         if (underwater) {
             var check = go.AddComponent<CheckUnderwater>();
             check.filter = Make.Go("UnderwaterFilter", go.transform);

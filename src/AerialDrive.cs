@@ -29,7 +29,6 @@ public class AerialDrive : DriveState
         caveWater.setWaterHeight(waterSpeed * Time.deltaTime);
         checkUnderwater.setWaterLevel(caveWater.transform.position.y);
         DropOffManager.script.setHeights(caveWater.transform.position.y);
-        ScoreHandler.gameStats.playTime += Time.deltaTime;
     }
 
     

@@ -15,6 +15,7 @@ public class CameraStartAnim : MonoBehaviour {
     public void play(NetworkCamera cam, Transform target, MapNames.Map mapName) {
         anim = startAnimation(cam, target, mapName);
         this.cam = cam;
+        script = this;
         StartCoroutine(anim);
     }
 

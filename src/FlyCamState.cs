@@ -8,7 +8,7 @@ public class FlyCamState : GameState
 
     public override void trigger(GameStateNames.GameStateName previousState)
     {
-        GameStateHandler.followCam.GetComponent<CameraStartAnim>().stop();
+        CameraStartAnim.script.stop();
         flyCam = GameStateHandler.followCam.GetComponent<FlyCam>();
         GameStateHandler.followCam.toggleFreezeCamera(true);
         setActiveFlyCam(true);

@@ -127,6 +127,7 @@ public class GameStateHandler : MonoBehaviour
         {
             // Since you can not restart mid chaos time bonus within the paris night scene
             // restart by load the paris scene w/o the night
+            _slowTimeHandler.RestoreTimeScale();
             GameMaster.script.LoadScene(MapNames.Map.PARIS);
             return;
         }

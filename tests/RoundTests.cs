@@ -178,6 +178,7 @@ public class RoundTests {
         Assert.InRange(water.position.y, 0, 1);
         Assert.Equal(water.position.y, dropOff.position.y);
         Assert.False(filter.activeSelf);
+        Assert.InRange(ScoreHandler.gameStats.playTime, 13, 13.5f); // the time driven, counted once
     }
 
     [Fact]
@@ -196,6 +197,9 @@ public class RoundTests {
         Assert.True(Bus.transform.position.z < 20, "a new bus at the start");
         game.Run("key Escape", "click FlyCam");
         Assert.Equal(GameStateNames.GameStateName.FlyCam, State);
+        var still = GameStateHandler.followCam.transform.position;
+        game.Run("wait 2");
+        Assert.Equal(still, GameStateHandler.followCam.transform.position); // the new round's start animation stopped
         game.Run("key Escape");
         Assert.Equal(Pause, State);
         game.Run("click Settings", "wait 1");
@@ -230,9 +234,12 @@ public class RoundTests {
         GameMaster.script.LoadScene(Map.PARIS_NIGHT);
         game.Run("wait 3");
         Assert.StartsWith("scene: map_ParisNight", game.Show());
+        Crash(game);
+        Assert.Equal(End, State);
         game.Run("key R", "wait 3");
         Assert.StartsWith("scene: map_Paris", game.Show());
         Assert.Equal(Driving, State);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -245,6 +252,8 @@ public class RoundTests {
         Assert.True(Bus.rb.isKinematic);
         var camera = GameStateHandler.followCam.transform;
         var from = camera.position;
+        game.Run("wait 2");
+        Assert.Equal(from, camera.position); // the start animation stopped
         var forward = camera.forward;
         game.Run("key UpArrow 1", "wait 0.5");
         Assert.True(Vector3.Dot(camera.position - from, forward) > 10, "flew forward");

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Transform and RectTransform: a parent/child hierarchy holding local
-// position, rotation and scale, with world values worked out through the parents.
+// position, rotation and scale, with world values worked out through the parents; as in
+// Unity, a destroyed one's world position and rotation can't be read.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -47,13 +48,14 @@ namespace UnityEngine {
             else if (!wasActive && isActive) StandIn.Engine.activate(gameObject);
         }
         static float div(float a, float b) => b == 0 ? 0 : a / b;
+        System.Exception gone() => new System.InvalidOperationException("The object of type 'Transform' has been destroyed but you are still trying to access it.");
 
         public Vector3 position {
-            get => _parent == null ? localPosition : _parent.TransformPoint(localPosition);
+            get => destroyed ? throw gone() : _parent == null ? localPosition : _parent.TransformPoint(localPosition);
             set => localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
         }
         public Quaternion rotation {
-            get => _parent == null ? localRotation : _parent.rotation * localRotation;
+            get => destroyed ? throw gone() : _parent == null ? localRotation : _parent.rotation * localRotation;
             set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
         public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
