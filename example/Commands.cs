@@ -18,6 +18,7 @@ public class Commands {
   type <object name> <text>     set an input field's text
   set <object name> <value>     set a slider's value or a dropdown's index
   joystick connect|disconnect   plug a virtual controller in or out
+  room <name> <map> <mode> <minutes> <players>/<max>   open another player's room, e.g. room Friends Suburbs Pacifist 5 2/4
   show                          the scene, the game state and every visible text
   quit                          end the program";
 
@@ -60,6 +61,7 @@ public class Commands {
                 if (rest == "connect") Joystick.Connect(); else Joystick.Disconnect();
                 Engine.Frame();
                 return;
+            case "room": Lobby.OpenRoom(rest, output); return;
             default: output.WriteLine("unknown command: " + parts[0] + " (try help)"); return;
         }
     }

@@ -1,12 +1,19 @@
-// The multiplayer lobby scene: the connection panel, the player's name and bus, the room list with
-// Join random, the mode tabs (Rooms, Multiplayer, Pacifist, First To), the create-room options (map,
-// game time or target length, player count, private, name) and the side buttons.
+// The multiplayer lobby scene: the connection panel, the player's name and bus with its colour
+// picker, the room list with Join random, the mode tabs (Rooms, Multiplayer, Pacifist, First To), the
+// create-room options (map, game time or target length, player count, private, name) and the side
+// buttons; and the start's `room` command, which opens a room that another player made.
+using System;
+using System.IO;
 using System.Linq;
+using ExitGames.Client.Photon;
 using I2.Loc;
+using Photon.Realtime;
 using UnityEngine;
 using UnityEngine.UI;
 
 public static class Lobby {
+    static readonly GameMode[] modes = { GameMode.Multiplayer, GameMode.M_Pacifist, GameMode.M_First_To };
+
     public static void Build() {
         var canvas = Make.Ui("Canvas", null).transform;
         var lobby = canvas.gameObject.AddComponent<LobbyManager>();
@@ -14,7 +21,7 @@ public static class Lobby {
         Make.Text("Connecting", progress.transform, "CONNECTING...");
         Boot.set(lobby, "progress", progress);
         lobby.playerName = Make.Text("PlayerName", canvas);
-        lobby.desiredColor = Make.Ui("BusColor", canvas).AddComponent<Image>();
+        lobby.desiredColor = Make.ColorPicker(canvas, true, lobby.onChangeColor);
         lobby.exitToDesktop = Make.Button("Exit", canvas);
         lobby.settings = Make.Button("Settings", canvas);
         lobby.backToMainMenu = Make.Button("Back", canvas);
@@ -33,7 +40,7 @@ public static class Lobby {
 
         // the tabs: the first shows the room list, the others choose a mode and show the room options
         view.gameModeOptions = group("Modes", canvas, new[] { ("Rooms", 0, "") }.Concat(
-            new[] { GameMode.Multiplayer, GameMode.M_Pacifist, GameMode.M_First_To }.Select(m => (GameModeHumanText.labelMap[m], 0, GameModeHumanText.labelMap[m]))));
+            modes.Select(m => (GameModeHumanText.labelMap[m], 0, GameModeHumanText.labelMap[m]))));
         lobby.buttonOnRightGoToRoomList = view.gameModeOptions.buttons.Select(b => b.GetComponent<Button>()).ToArray();
         view.mapOptions = Make.Panel("Maps", canvas, 0);
         view.mapOptionGroup = group("MapOptions", view.mapOptions.transform,
@@ -68,6 +75,32 @@ public static class Lobby {
         Make.Fill(lobby);
         SettingsPanels.Add(canvas);
         Boot.EventSystem(view.gameModeOptions.buttons[0].gameObject);
+    }
+
+    /// <summary>
+    /// The `room` command: opens a room that another player made, as Photon's cloud lists it:
+    /// `room <name> <map> <mode> <minutes> <players>/<max>`, e.g. `room Friends Suburbs Pacifist 5 2/4`.
+    /// Its properties are those that LobbyManager gives a room it creates.
+    /// </summary>
+    public static void OpenRoom(string args, TextWriter output) {
+        var a = args.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        var counts = a.Length == 5 ? a[4].Split('/') : new string[0];
+        bool same(string x, string y) => string.Equals(x.Replace(" ", ""), y, StringComparison.OrdinalIgnoreCase);
+        var scene = Assets.Maps.prefabs.Where(m => counts.Length == 2 && m.isMultiplayerEnabled && same(m.displayName, a[1])).Select(m => m.sceneName).FirstOrDefault();
+        var mode = scene != null ? modes.Cast<GameMode?>().FirstOrDefault(m => same(GameModeHumanText.labelMap[m.Value], a[2])) : null;
+        if (mode == null || !int.TryParse(a[3], out int minutes) || !int.TryParse(counts[0], out int players) || !byte.TryParse(counts[1], out byte max)) {
+            output.WriteLine("usage: room <name> <map> <mode> <minutes> <players>/<max>, e.g. room Friends Suburbs Pacifist 5 2/4 (maps: " +
+                string.Join(", ", Assets.Maps.prefabs.Where(m => m.isMultiplayerEnabled).Select(m => m.displayName)) + "; modes: Multiplayer, Pacifist, FirstTo)");
+            return;
+        }
+        try {
+            StandIn.Photon.AddRoom(a[0], new RoomOptions {
+                MaxPlayers = max, PublishUserId = true, CleanupCacheOnLeave = false,
+                CustomRoomProperties = new Hashtable { ["scene"] = scene, ["gameTimeSec"] = minutes * 60, ["gameMode"] = mode.Value, ["targetLength"] = 300, [MultiplayerController.GAME_OVER_KEY] = true },
+                CustomRoomPropertiesForLobby = new[] { "scene", "gameTimeSec", "gameMode" },
+            }, players);
+        } catch (ArgumentException e) { output.WriteLine(e.Message); return; }
+        StandIn.Engine.Run(0.1f); // the lobby hears of it on the next frame
     }
 
     /// <summary>The bus on its spinning platform, painted in the player's colour.</summary>

@@ -83,6 +83,32 @@ public static class Make {
         return t;
     }
 
+    /// <summary>
+    /// The bus colour picker (the garage's and the lobby's): a Color button filled with the colour
+    /// opens Red, Green and Blue sliders on it; a channel's slider sets that channel of the fill,
+    /// then onChange hears the colour. Returns the fill, the image that holds the chosen colour.
+    /// </summary>
+    public static Image ColorPicker(Transform parent, bool isMultiplayerLobby, Action<Color> onChange) {
+        var picker = Ui("ColorPicker", parent).AddComponent<PlayerColorPickerUI>();
+        picker.isMultiplayerLobby = isMultiplayerLobby;
+        picker.fillButton = Button("Color", picker.transform);
+        var color = picker.fillButton.gameObject.AddComponent<Image>();
+        picker.colorPickerOverlay = Hidden("ColorOverlay", picker.transform);
+        picker.colorPickerArea = Hidden("ColorArea", picker.transform);
+        ((RectTransform)picker.colorPickerArea.transform).sizeDelta = new Vector2(300, 300);
+        for (int i = 0; i < 3; i++) {
+            int channel = i;
+            var slider = Ui(new[] { "Red", "Green", "Blue" }[i], picker.colorPickerArea.transform).AddComponent<Slider>();
+            picker.fillButton.onClick.AddListener(() => slider.value = channel == 0 ? color.color.r : channel == 1 ? color.color.g : color.color.b);
+            slider.onValueChanged.AddListener(v => {
+                var c = color.color;
+                color.color = new Color(channel == 0 ? v : c.r, channel == 1 ? v : c.g, channel == 2 ? v : c.b, c.a);
+                onChange(color.color);
+            });
+        }
+        return color;
+    }
+
     /// <summary>A silent clip standing for a sound the game plays.</summary>
     public static AudioClip Clip(string name) => AudioClip.Create(name, 44100, 1, 44100, false);
 

@@ -99,24 +99,7 @@ public static class Menu {
         select.sourceDynamicMat = new Material(Shader.Find("Standard")) { name = "BusPaint" };
         menu.busSelectMenu = select;
 
-        var picker = Make.Ui("ColorPicker", panel).AddComponent<PlayerColorPickerUI>();
-        picker.fillButton = Make.Button("Color", picker.transform);
-        var color = picker.fillButton.gameObject.AddComponent<Image>();
-        select.desiredColor = color;
-        picker.colorPickerOverlay = Make.Hidden("ColorOverlay", picker.transform);
-        picker.colorPickerArea = Make.Hidden("ColorArea", picker.transform);
-        ((RectTransform)picker.colorPickerArea.transform).sizeDelta = new Vector2(300, 300);
-        // the picker control: it opens on the current colour; a channel's slider sets that channel, then the bus takes the colour
-        for (int i = 0; i < 3; i++) {
-            int channel = i;
-            var slider = Make.Ui(new[] { "Red", "Green", "Blue" }[i], picker.colorPickerArea.transform).AddComponent<Slider>();
-            picker.fillButton.onClick.AddListener(() => slider.value = channel == 0 ? color.color.r : channel == 1 ? color.color.g : color.color.b);
-            slider.onValueChanged.AddListener(v => {
-                var c = color.color;
-                color.color = new Color(channel == 0 ? v : c.r, channel == 1 ? v : c.g, channel == 2 ? v : c.b, c.a);
-                select.onChangeColor();
-            });
-        }
+        var color = select.desiredColor = Make.ColorPicker(panel, false, c => select.onChangeColor());
 
         var scroller = panel.gameObject.AddComponent<BusScroller>();
         scroller.busPrefabs = Assets.Buses;

@@ -13,6 +13,11 @@ public class LobbyRoomUI : MonoBehaviour
     private int current;
     private int max;
 
+    private void Awake()
+    {
+        GetComponent<Button>().onClick.AddListener(() => { _onClick(); });
+    }
+
     public void initalize(string name, int current, int max,
         int gameTimeSec, string gameMode, ScenePrefabConfig config)
     {
@@ -20,7 +25,6 @@ public class LobbyRoomUI : MonoBehaviour
         setCapacity(config.displayName, current, max, gameTimeSec / 60);
         setMapImage(config.sceneName);
         this.gameMode.text = gameMode;
-        GetComponent<Button>().onClick.AddListener(() => { _onClick(); });
     }
 
     private void setName(string name)

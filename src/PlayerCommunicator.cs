@@ -94,7 +94,7 @@ public class PlayerCommunicator : MonoBehaviourPunCallbacks
     {
         ExitGames.Client.Photon.Hashtable hashtable = new ExitGames.Client.Photon.Hashtable();
         hashtable.Add(BusStats.PLAYER_ALIVE_KEY, cause);
-        PhotonNetwork.LocalPlayer.SetCustomProperties(hashtable);
+        photonView.Owner.SetCustomProperties(hashtable);
     }
 
     public void propagatePowerUpCount()

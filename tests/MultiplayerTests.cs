@@ -61,7 +61,7 @@ public class MultiplayerTests {
         game.Run("wait 0.2", "click Hosted");
         for (int i = 0; i < 600 && (MultiplayerController.script == null || state != NetworkGameStateNames.Queue); i++) Engine.Frame();
         var host = PhotonNetwork.PlayerList[0];
-        var bus = Object.Instantiate(Online.Player, hostBusAt, facing).GetComponent<NetworkPlayer>();
+        var bus = StandIn.Photon.Instantiate(host, "NetworkPlayer", hostBusAt, facing).GetComponent<NetworkPlayer>();
         var stats = new Hashtable { ["busColor"] = new[] { 0, 200, 0, 255 }, [BusStats.PLAYER_NAME] = host.NickName, [BusStats.PLAYER_ALIVE_KEY] = 0 };
         foreach (var key in new[] { BusStats.MOST_SEGMENT_KEY, BusStats.TOTAL_SEGMENT_KEY, BusStats.TOTAL_SEGMENT_LOST_KEY, BusStats.SEGMENT_LOST_KEY, BusStats.SEGMENTS_DESTROYED_KEY, BusStats.DROP_OFF_COUNT_KEY, BusStats.POWER_UP_COUNT_KEY })
             stats[key] = 0;
@@ -227,12 +227,11 @@ public class MultiplayerTests {
     }
 
     [Fact]
-    public void AListedRoomJoinsOnAClickAsAGuestAndAFailedJoinFadesTheLoadingScreenOut() {
+    public void AnOpenedRoomIsListedJoinsOnOneClickAsAGuestAndAFailedJoinFadesTheLoadingScreenOut() {
         using var game = new Game();
         var closing = seed("Closing", "map_Suburbs", 3, GameMode.Multiplayer, 1, 2);
-        seed("Friends", "map_Suburbs", 5, GameMode.M_Pacifist, 2, 4);
         toLobby(game);
-        game.Run("wait 0.2");
+        Assert.Contains("RoomInfo: Suburbs 5 mins [2/4]", game.Run("wait 0.2", "room Friends Suburbs Pacifist 5 2/4", "show"));
         var cover = LoadingScreen.script.screen;
         closing.IsOpen = false;
         game.Run("click Closing");
@@ -242,7 +241,16 @@ public class MultiplayerTests {
         Assert.Equal("Lobby", scene);
         Assert.DoesNotContain("Closing", game.Show());
 
-        game.Run("click Friends", "wait 4");
+        // the list came twice since Friends opened: one click still joins once
+        var log = new System.IO.StringWriter();
+        var stderr = System.Console.Error;
+        System.Console.SetError(log);
+        Debug.enabled = true;
+        game.Run("click Friends");
+        Debug.enabled = false;
+        System.Console.SetError(stderr);
+        Assert.DoesNotContain("JoinRoom() failed", log.ToString());
+        game.Run("wait 4");
         Assert.Equal("map_Suburbs", scene);
         Assert.Equal(GameMode.M_Pacifist, GameMaster.gameModeConfig.gameMode);
         var shown = game.Show();
@@ -253,7 +261,7 @@ public class MultiplayerTests {
     }
 
     [Fact]
-    public void CreateMakesTheRoomWithTheChosenModeMapTimePlayersPrivacyAndNameAndRefusesATakenName() {
+    public void CreateMakesTheRoomWithTheChosenModeMapTimePlayersPrivacyNameAndBusColourAndRefusesATakenName() {
         using var game = new Game();
         seed("Taken", "map_Suburbs", 3, GameMode.Multiplayer, 1, 2);
         toLobby(game);
@@ -272,6 +280,7 @@ public class MultiplayerTests {
         game.Run("click Suburbs", "click 7 min", "click 3 players", "type RoomName Taken", "click Create", "wait 1");
         Assert.Equal("Lobby", scene);
         Assert.Null(PhotonNetwork.CurrentRoom);
+        game.Run("click Color", "set Red 0", "set Green 1", "set Blue 1");
         game.Run("click Private", "type RoomName Bus Party", "click Create", "wait 4");
         var room = PhotonNetwork.CurrentRoom;
         Assert.Equal("Bus Party", room.Name);
@@ -285,6 +294,7 @@ public class MultiplayerTests {
         Assert.Equal(GameMode.M_Pacifist, GameMaster.gameModeConfig.gameMode);
         Assert.Equal(NetworkGameStateNames.Queue, state);
         Assert.Contains("RoomName: Room BUS PARTY", game.Show());
+        Assert.Equal(new Color(0, 1, 1), NetworkPlayer.LocalPlayerInstance.bus.busColor);
     }
 
     [Fact]
@@ -365,5 +375,19 @@ public class MultiplayerTests {
         } finally {
             MultiplayerConfig.IS_OVERRIDE_GAME_TIME = false;
         }
+    }
+
+    [Fact]
+    public void AnotherPlayerWhoLeavesMidRoundIsMarkedLeftAndTheLocalPlayerDrivesOn() {
+        using var game = new Game(steamName: "Rosa");
+        var host = joinHostedRoom(game, new Vector3(-30, 0, -150), Quaternion.identity, 0);
+        host.photonView.RPC("receiveTrggerStart", RpcTarget.All);
+        for (int i = 0; i < 600 && state != NetworkGameStateNames.Driving; i++) Engine.Frame();
+        var leaving = PhotonNetwork.PlayerList[0];
+        StandIn.Photon.Leave(leaving);
+        game.Run("wait 0.5");
+        Assert.Equal(GameEndCause.PLAYER_LEFT, leaving.CustomProperties[BusStats.PLAYER_ALIVE_KEY]);
+        Assert.Equal(0, PhotonNetwork.LocalPlayer.CustomProperties[BusStats.PLAYER_ALIVE_KEY]);
+        Assert.Equal(NetworkGameStateNames.Driving, state);
     }
 }

@@ -264,7 +264,8 @@ namespace Photon.Realtime {
 
         // ---- objects ----
 
-        internal static GameObject instantiate(string prefabName, Vector3 position, Quaternion rotation) {
+        /// <summary>A copy of the registered prefab, owned by the local player or by the owner given (a virtual player's object).</summary>
+        internal static GameObject instantiate(string prefabName, Vector3 position, Quaternion rotation, Player owner = null) {
             if (room == null) { error("Failed to Instantiate prefab: " + prefabName + ". The client should be in a room."); return null; }
             if (!prefabs.TryGetValue(prefabName ?? "", out var prefab) || prefab == null) {
                 error("Failed to Instantiate prefab: " + prefabName + ". No prefab of that name was registered (StandIn.Photon.RegisterPrefab).");
@@ -275,7 +276,7 @@ namespace Photon.Realtime {
             // the owner is set before the copy wakes, so Awake already sees it
             Engine.Build(() => {
                 go = UnityEngine.Object.Instantiate(prefab, position, rotation);
-                foreach (var view in go.GetComponentsInChildren<PhotonView>(true)) view.ownerActor = local.actorNumber;
+                foreach (var view in go.GetComponentsInChildren<PhotonView>(true)) view.owner = owner ?? local;
             });
             instantiated.Add(go);
             return go;
@@ -294,7 +295,7 @@ namespace Photon.Realtime {
             UnityEngine.Object.Destroy(go);
         }
 
-        // ---- seeded rooms ----
+        // ---- seeded rooms and their virtual players ----
 
         internal static Room addRoom(string name, RoomOptions options, int playerCount) {
             if (string.IsNullOrEmpty(name)) throw new ArgumentException("A seeded room needs a name.");
@@ -305,6 +306,17 @@ namespace Photon.Realtime {
             rooms.Add(made);
             roomsChanged();
             return made;
+        }
+
+        /// <summary>A virtual player leaves the client's room: OnMasterClientSwitched (when it was the master), then OnPlayerLeftRoom, next frame.</summary>
+        internal static void leave(Player player) {
+            var left = room;
+            if (left == null || player == local || !left.Players.ContainsValue(player)) throw new ArgumentException("Only another player of the client's room can leave it.");
+            bool wasMaster = left.masterClient == player;
+            left.Players.Remove(player.actorNumber);
+            if (wasMaster) raise(() => room == left, cb => cb.OnMasterClientSwitched(left.masterClient));
+            raise(() => room == left, cb => cb.OnPlayerLeftRoom(player));
+            roomsChanged();
         }
     }
 }

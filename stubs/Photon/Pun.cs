@@ -18,24 +18,17 @@ namespace Photon.Pun {
     public class PunRPC : Attribute { }
 
     public class PhotonView : MonoBehaviour {
-        /// <summary>The owner's actor number; 0 for a scene object, which the master client controls.</summary>
-        internal int ownerActor;
+        /// <summary>The owner, kept as PUN keeps it (a player who left still owns what was theirs); null for a scene object, which the master client controls.</summary>
+        [NonSerialized] internal Player owner;
 
-        public Player Owner {
-            get {
-                var room = PhotonCloud.room;
-                if (room == null) return null;
-                if (ownerActor == 0) return room.masterClient;
-                return room.Players.TryGetValue(ownerActor, out var p) ? p : null;
-            }
-        }
+        public Player Owner => PhotonCloud.room == null ? null : owner ?? PhotonCloud.room.masterClient;
 
-        public bool IsMine => ownerActor == 0 ? PhotonNetwork.IsMasterClient : ownerActor == PhotonNetwork.LocalPlayer.actorNumber;
+        public bool IsMine => owner == null ? PhotonNetwork.IsMasterClient : owner == PhotonNetwork.LocalPlayer;
 
         /// <summary>The one-client cloud grants the request at once: the local player owns the view.</summary>
         public void RequestOwnership() {
             if (PhotonCloud.room == null) { Debug.LogError("RequestOwnership needs a room."); return; }
-            ownerActor = PhotonNetwork.LocalPlayer.actorNumber;
+            owner = PhotonNetwork.LocalPlayer;
         }
 
         /// <summary>All runs the [PunRPC] methods at once on this client; MasterClient too when this client is the master; Others reach no one (there is no other client).</summary>
