@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using StandIn;
 using Xunit;
 
@@ -25,9 +27,22 @@ public class TitleTests {
     }
 
     [Fact]
-    public void TheGamesQuitButtonEndsTheProgram() {
-        using var game = new Game();
-        game.Run("key Space", "click Quit");
-        Assert.True(Engine.QuitRequested);
+    public void TheGamesQuitButtonEndsTheProgram_AndTheNextStartKeepsItsAchievements() {
+        string folder;
+        using (var game = new Game()) {
+            game.Run("key Space", "click Quit");
+            Assert.True(Engine.QuitRequested);
+            folder = game.Folder;
+        }
+        var console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try {
+            using var again = new Game(folder);
+            Assert.Contains("FIRST_LAUNCH", Steam.Achievements);
+        } finally {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("achievement:", printed.ToString());
     }
 }

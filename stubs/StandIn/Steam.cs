@@ -8,7 +8,7 @@ namespace StandIn {
         /// <summary>The name SteamFriends.GetPersonaName() gives; the start fills it from its setting. Kept across Engine.Reset.</summary>
         public static string PersonaName { get; set; } = "Player";
 
-        /// <summary>The achievements set since the start or the last Engine.Reset.</summary>
+        /// <summary>The user's achievements: those kept in the save folder and those set since the start.</summary>
         public static IReadOnlySet<string> Achievements => SteamState.achievements;
 
         /// <summary>Opens or closes the Steam overlay: GameOverlayActivated_t reaches the callbacks next frame.</summary>

@@ -1,7 +1,8 @@
 // Stand-in for Steamworks.NET, the Steam client's API: the persona name comes from a setting
-// (StandIn.Steam.PersonaName), the Steam id is fixed, achievements are kept in memory and printed
-// the first time each is set, screenshots are blank PNG files, and callbacks registered with
-// Callback<T>.Create are answered at the start of the next frame, as SteamAPI.RunCallbacks would.
+// (StandIn.Steam.PersonaName), the Steam id is fixed, achievements are kept in a file in the save
+// folder and printed the first time each is set, screenshots are blank PNG files, and callbacks
+// registered with Callback<T>.Create are answered at the start of the next frame, as
+// SteamAPI.RunCallbacks would.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,13 +42,16 @@ namespace Steamworks {
 
     internal static class SteamState {
         internal static readonly List<(Type type, Action<object> handle)> handlers = new List<(Type, Action<object>)>();
-        internal static readonly HashSet<string> achievements = new HashSet<string>();
+        static HashSet<string> unlocked;
+        /// <summary>The user's achievements, read from the save folder when first needed after a start.</summary>
+        internal static HashSet<string> achievements => unlocked ??= File.Exists(achievementsFile) ? new HashSet<string>(File.ReadAllLines(achievementsFile)) : new HashSet<string>();
+        internal static string achievementsFile => Path.Combine(UnityEngine.Application.persistentDataPath, "steam-achievements.txt");
         static readonly List<object> pending = new List<object>();
         static int screenshots;
 
         static SteamState() {
             Engine.FrameStart += runCallbacks;
-            Engine.Resetting += () => { handlers.Clear(); achievements.Clear(); pending.Clear(); screenshots = 0; };
+            Engine.Resetting += () => { handlers.Clear(); unlocked = null; pending.Clear(); screenshots = 0; };
         }
 
         /// <summary>Raises the callback next frame.</summary>
@@ -83,10 +87,13 @@ namespace Steamworks {
             return true;
         }
 
-        /// <summary>Unlocks the achievement; the first time, prints "achievement: NAME".</summary>
+        /// <summary>Unlocks the achievement; the first time, keeps it in the save folder and prints "achievement: NAME".</summary>
         public static bool SetAchievement(string pchName) {
             if (string.IsNullOrEmpty(pchName)) return false;
-            if (SteamState.achievements.Add(pchName)) Console.WriteLine("achievement: " + pchName);
+            if (SteamState.achievements.Add(pchName)) {
+                File.AppendAllText(SteamState.achievementsFile, pchName + "\n");
+                Console.WriteLine("achievement: " + pchName);
+            }
             return true;
         }
 
