@@ -184,6 +184,8 @@ public class RoundTests {
     [Fact]
     public void PauseMenu_FreezesTheBus_ResumeRestartFlyCamSettingsAndLeave() {
         using var game = Round();
+        game.Run("key Escape", "key Escape");
+        Assert.Equal(Driving, State);
         game.Run("key Escape");
         Assert.Equal(Pause, State);
         Assert.True(Bus.rb.isKinematic);

@@ -112,6 +112,8 @@ namespace Rewired {
                     if (e.elementType == ControllerElementType.Button) digital[e.actionId] = digital.GetValueOrDefault(e.actionId) + v;
                     else if (Math.Abs(v) > Math.Abs(analog.GetValueOrDefault(e.actionId))) analog[e.actionId] = v;
                     if (Math.Abs(v) >= buttonThreshold) s.button = true;
+                    // a key released and pressed again between two frames makes a new press of the action
+                    if (e.elementType == ControllerElementType.Button && v != 0 && !map.controller.buttonBefore(e.elementIndex)) s.before = false;
                     if (v != 0 && Math.Abs(v) > strongest.GetValueOrDefault(e.actionId)) {
                         strongest[e.actionId] = Math.Abs(v);
                         s.source = map.controller.type;

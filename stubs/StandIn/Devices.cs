@@ -9,11 +9,11 @@ using UnityEngine;
 namespace StandIn {
     /// <summary>The keyboard the start and the tests type on.</summary>
     public static class Keyboard {
-        sealed class Hold { public int frames; }   // frames left down; negative: until Release
+        sealed class Hold { public int frames; public bool fresh = true; }   // frames left down; negative: until Release; fresh: not yet read
         static readonly Dictionary<KeyCode, Hold> holds = new Dictionary<KeyCode, Hold>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
 
-        /// <summary>Presses a key from the next frame on: for one frame when seconds is 0, else for that much game time; negative holds it until Release.</summary>
+        /// <summary>Presses a key from the next frame on (a new press, even if it is down): for one frame when seconds is 0, else for that much game time; negative holds it until Release.</summary>
         public static void Press(KeyCode key, float seconds = 0) {
             Devices.Touch();
             // a frame is Engine.FrameTime of unscaled game time: count the frames that cover the seconds
@@ -53,6 +53,9 @@ namespace StandIn {
             foreach (var pair in holds.ToArray()) {
                 if (pair.Value.frames == 0) { holds.Remove(pair.Key); continue; }
                 down.Add(pair.Key);
+                // a new press of a key that was down reads as released and pressed again
+                if (pair.Value.fresh) before.Remove(pair.Key);
+                pair.Value.fresh = false;
                 if (pair.Value.frames > 0) pair.Value.frames--;
             }
         }
