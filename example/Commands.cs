@@ -19,7 +19,8 @@ public class Commands {
   set <object name> <value>     set a slider's value or a dropdown's index
   joystick connect|disconnect   plug a virtual controller in or out
   room <name> <map> <mode> <minutes> <players>/<max>   open another player's room, e.g. room Friends Suburbs Pacifist 5 2/4
-  show                          the scene, the game state and every visible text
+  show                          the scene, the game state, every visible text and the
+                                sprite of every visible image (name: [sprite])
   quit                          end the program";
 
     readonly TextWriter output;

@@ -170,7 +170,8 @@ public class MultiplayerTests {
         Assert.Equal(2, stats[BusStats.SEGMENT_KEY]);
         Assert.Equal(2, stats[BusStats.MOST_SEGMENT_KEY]);
         Assert.Equal(1, stats[BusStats.POWER_UP_COUNT_KEY]);
-        Assert.True(PowerUpUIManager.script.resevedPowerUp.GetComponent<UnityEngine.UI.Image>().enabled);
+        Assert.Matches(@"ReservedPowerUp: \[(Boost|Missile|Ramp)\]", game.Show());
+        Assert.DoesNotContain("ReservedPowerUp:", game.Run("key F", "show"));
         game.Run("wait 2");
         Assert.Equal(NetworkGameStateNames.End, state);
         var shown = game.Show();

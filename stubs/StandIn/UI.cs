@@ -81,7 +81,8 @@ namespace StandIn {
             return false;
         }
 
-        /// <summary>Every non-empty Text, TMP_Text, InputField text and Dropdown caption that shows, in hierarchy order.</summary>
+        /// <summary>Every non-empty Text, TMP_Text, InputField text and Dropdown caption that shows, and the sprite of each
+        /// enabled Image that shows one as "[name]", in hierarchy order.</summary>
         public static IEnumerable<(string name, string text)> VisibleTexts() {
             var found = new List<(string, string)>();
             foreach (var root in Engine.gameObjects.Where(g => g.transform.parent == null).ToArray()) collectTexts(root.transform, found);
@@ -98,6 +99,7 @@ namespace StandIn {
                     TMP_Text x when x.color.a > 0f => x.text,
                     InputField x => x.text,
                     Dropdown x => x.shownText,
+                    Image x when x.color.a > 0f && x.sprite != null => "[" + x.sprite.name + "]",
                     _ => null
                 };
                 if (!string.IsNullOrEmpty(text)) found.Add((go.name, text));
