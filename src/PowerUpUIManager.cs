@@ -64,6 +64,6 @@ public class PowerUpUIManager : MonoBehaviour
     void usePowerUp(PowerUpNames usedActivePowerUp)
     {
         resevedPowerUp.turnOff();
-        resevedPowerUp.getCurrentImage();
+        activePowerUp.updateImage(resevedPowerUp.getCurrentImage());
     }
 }

@@ -170,8 +170,11 @@ public class MultiplayerTests {
         Assert.Equal(2, stats[BusStats.SEGMENT_KEY]);
         Assert.Equal(2, stats[BusStats.MOST_SEGMENT_KEY]);
         Assert.Equal(1, stats[BusStats.POWER_UP_COUNT_KEY]);
-        Assert.Matches(@"ReservedPowerUp: \[(Boost|Missile|Ramp)\]", game.Show());
-        Assert.DoesNotContain("ReservedPowerUp:", game.Run("key F", "show"));
+        var reserved = System.Text.RegularExpressions.Regex.Match(game.Show(), @"ReservedPowerUp: (\[(Boost|Missile|Ramp)\])").Groups[1].Value;
+        Assert.NotEqual("", reserved);
+        var used = game.Run("key F", "show");
+        Assert.DoesNotContain("ReservedPowerUp:", used);
+        Assert.Contains("ActivePowerUp: " + reserved, used);
         game.Run("wait 2");
         Assert.Equal(NetworkGameStateNames.End, state);
         var shown = game.Show();
