@@ -1,8 +1,10 @@
 // The game maps' scenes. Paris (and Paris Night) is one street along +z: the bus starts at its south
-// end, and a plain drive (no keys: the bus keeps its minimum speed) passes the bus stop (z 80), then
-// the drop-offs (z 185 to 215), then meets the wall at its north end (z 300). A side street on the left
-// (x < -14, z 30..80) leads to the trigger that loads Paris Night. The Cave is a closed hall whose
-// water rises from the floor (Aerial). The other maps share an arena of stops and drop-offs around the start.
+// end, and a plain drive (no keys: the bus keeps its minimum speed) passes the bus stop (z 100), then
+// the drop-offs (z 175 to 205), then meets the wall at its north end (z 300). A side street on the left
+// (x < -14, z 30..80) leads to the trigger that loads Paris Night; on the right the street opens
+// (z 40..250) onto a wide square, room for a lap at full speed that comes back up the street past the
+// stop and the drop-offs (the README's long round). The Cave is a closed hall whose water rises from
+// the floor (Aerial). The other maps share an arena of stops and drop-offs around the start.
 using MapNames;
 using UnityEngine;
 
@@ -25,15 +27,22 @@ public static partial class Rounds {
         spawns(new Vector3(0, 0.05f, 0), new Vector3(-7, 0.05f, -12), new Vector3(7, 0.05f, -12), new Vector3(0, 0.05f, -24));
         wall("WestWallSouth", new Vector3(-14.5f, 20, 0), new Vector3(1, 40, 60));
         wall("WestWallNorth", new Vector3(-14.5f, 20, 190), new Vector3(1, 40, 220));
-        wall("EastWall", new Vector3(14.5f, 20, 135), new Vector3(1, 40, 330));
+        wall("EastWallSouth", new Vector3(14.5f, 20, -80), new Vector3(1, 40, 240));
+        wall("EastWallNorth", new Vector3(14.5f, 20, 375), new Vector3(1, 40, 250));
         wall("SideStreetSouth", new Vector3(-37.5f, 20, 29.5f), new Vector3(46, 40, 1));
         wall("SideStreetNorth", new Vector3(-37.5f, 20, 80.5f), new Vector3(46, 40, 1));
         wall("SideStreetEnd", new Vector3(-60.5f, 20, 55), new Vector3(1, 40, 52));
         wall("SouthWall", new Vector3(0, 20, -30.5f), new Vector3(30, 40, 1));
         wall("NorthWall", new Vector3(0, 20, 300.5f), new Vector3(30, 40, 1));
-        busStops(new Vector3(0, 0, 80));
+        // the square east of the street: the README's lap, a circle of about 300 m, stays 50 m inside it
+        wall("SquareSouth", new Vector3(345, 20, -200), new Vector3(660, 40, 1));
+        wall("SquareNorth", new Vector3(345, 20, 500), new Vector3(660, 40, 1));
+        wall("SquareEast", new Vector3(675, 20, 150), new Vector3(1, 40, 700));
+        // one stop, so that it is lit from the start (stops light at random); it and the drop-offs stand 3 m
+        // right of the middle, where both the plain drive and the lap (1 to 10 m right of the middle) meet them
+        busStops(new Vector3(3, 0, 100));
         // three along the street, so that a plain drive meets whichever is open and multiplayer keeps two open with one to move to
-        dropOffs(new[] { ("drop_off_opera", new Vector3(0, 0, 185)), ("drop_off_louvre", new Vector3(0, 0, 200)), ("drop_off_notre_dame", new Vector3(0, 0, 215)) });
+        dropOffs(new[] { ("drop_off_opera", new Vector3(3, 0, 175)), ("drop_off_louvre", new Vector3(3, 0, 190)), ("drop_off_notre_dame", new Vector3(3, 0, 205)) });
         if (map == Map.PARIS) {
             var night = trigger("NightParisGate", new Vector3(-40, 0, 55), new Vector3(8, 8, 50));
             night.AddComponent<EasterNightParis>();
