@@ -1,9 +1,9 @@
 // The game maps' scenes. Paris (and Paris Night) is one street along +z: the bus starts at its south
-// end, and a plain drive (no keys: the bus keeps its minimum speed) passes the bus stop (z 100), then
+// end, and a plain drive (no keys: the bus keeps its minimum speed) passes the bus stops (z 90 to 150), then
 // the drop-offs (z 175 to 205), then meets the wall at its north end (z 300). A side street on the left
 // (x < -14, z 30..80) leads to the trigger that loads Paris Night; on the right the street opens
 // (z 40..250) onto a wide square, room for a lap at full speed that comes back up the street past the
-// stop and the drop-offs (the README's long round). The Cave is a closed hall whose water rises from
+// stops and the drop-offs (the README's long round). The Cave is a closed hall whose water rises from
 // the floor (Aerial). The other maps share an arena of stops and drop-offs around the start.
 using MapNames;
 using UnityEngine;
@@ -38,9 +38,9 @@ public static partial class Rounds {
         wall("SquareSouth", new Vector3(345, 20, -200), new Vector3(660, 40, 1));
         wall("SquareNorth", new Vector3(345, 20, 500), new Vector3(660, 40, 1));
         wall("SquareEast", new Vector3(675, 20, 150), new Vector3(1, 40, 700));
-        // one stop, so that it is lit from the start (stops light at random); it and the drop-offs stand 3 m
+        // five stops in a row (they light at random: a plain drive meets a lit one); they and the drop-offs stand 3 m
         // right of the middle, where both the plain drive and the lap (1 to 10 m right of the middle) meet them
-        busStops(new Vector3(3, 0, 100));
+        busStops(new Vector3(3, 0, 90), new Vector3(3, 0, 105), new Vector3(3, 0, 120), new Vector3(3, 0, 135), new Vector3(3, 0, 150));
         // three along the street, so that a plain drive meets whichever is open and multiplayer keeps two open with one to move to
         dropOffs(new[] { ("drop_off_opera", new Vector3(3, 0, 175)), ("drop_off_louvre", new Vector3(3, 0, 190)), ("drop_off_notre_dame", new Vector3(3, 0, 205)) });
         if (map == Map.PARIS) {

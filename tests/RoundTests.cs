@@ -97,12 +97,13 @@ public class RoundTests {
     public void BoardingIsCappedByTheSeats_AndRefuelsHalfTheBoost() {
         using var game = Round();
         Bus.boost.refuelBoost(-0.8f);
-        game.Run("wait 5");
+        while (Bus.transform.position.z < 88) game.Run("wait 0.1");   // through the first of Paris's stops, short of the second
+        Assert.InRange(Bus.boost.boostFuelCurrent, 20 + 50, 20 + 50 + 4 * 6);
+        game.Run("wait 3");
         var zone = Object.FindObjectOfType<BusStopZone>();
         Assert.InRange(zone.passengerCount, BusStopZone.MIN_PASSENGER_COUNT, BusStopZone.MAX_PASSENGER_COUNT);
         Assert.Equal(8, Bus.bus.passengerCount);
         Assert.True(shows(game, "Full"), "the full-bus sign");
-        Assert.InRange(Bus.boost.boostFuelCurrent, 20 + 50, 20 + 50 + 4 * 6);
     }
 
     [Fact]
@@ -298,5 +299,22 @@ public class RoundTests {
         Assert.StartsWith("scene: map_ParisNight", game.Show());
         Assert.Contains("UNLOCK_PARIS_NIGHT", Steam.Achievements);
         Assert.Equal(Driving, State);
+    }
+
+    /// <summary>The README's long round: laps of Paris's square at full speed, a tap of D every 0.6 s.</summary>
+    [Fact]
+    public void EachLapOfParisSquareFillsTheSeatsAtTheStops_SixGrowTheBusPast150_WithoutTapsItStallsAtTheNorthWall() {
+        using var game = new Game();
+        game.Run("key Space", "click Singleplayer", "wait 3", "click Paris", "click Confirm", "wait 3", "key W 1000", "wait 2.9");
+        var lap = Enumerable.Repeat(new[] { "key D 0.1", "wait 0.6" }, 67).SelectMany(tap => tap).ToArray();
+        var lengths = Enumerable.Range(0, 6).Select(_ => { game.Run(lap); return Bus.segmentManager.segmentCount; }).ToArray();
+        Assert.Equal(new[] { 2, 10, 39 }, lengths.Take(3));   // each lap's stops fill the seats: 8, then 24, then 88 (3 passengers a segment)
+
+        game.Run("wait 8");
+        Assert.Equal(End, State);
+        Assert.InRange(Bus.transform.position.z, 285, 300);
+        Assert.InRange(Bus.segmentManager.segmentCount, 151, 230);
+        Assert.Contains("Length: " + Bus.segmentManager.segmentCount, game.Show());
+        Assert.Contains("GET_150", Steam.Achievements);
     }
 }
