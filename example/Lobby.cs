@@ -80,7 +80,6 @@ public static class Lobby {
     /// <summary>
     /// The `room` command: opens a room that another player made, as Photon's cloud lists it:
     /// `room <name> <map> <mode> <minutes> <players>/<max>`, e.g. `room Friends Suburbs Pacifist 5 2/4`.
-    /// Its properties are those that LobbyManager gives a room it creates.
     /// </summary>
     public static void OpenRoom(string args, TextWriter output) {
         var a = args.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -94,14 +93,18 @@ public static class Lobby {
             return;
         }
         try {
-            StandIn.Photon.AddRoom(a[0], new RoomOptions {
-                MaxPlayers = max, PublishUserId = true, CleanupCacheOnLeave = false,
-                CustomRoomProperties = new Hashtable { ["scene"] = scene, ["gameTimeSec"] = minutes * 60, ["gameMode"] = mode.Value, ["targetLength"] = 300, [MultiplayerController.GAME_OVER_KEY] = true },
-                CustomRoomPropertiesForLobby = new[] { "scene", "gameTimeSec", "gameMode" },
-            }, players);
+            AddRoom(a[0], scene, minutes, mode.Value, players, max);
         } catch (ArgumentException e) { output.WriteLine(e.Message); return; }
         StandIn.Engine.Run(0.1f); // the lobby hears of it on the next frame
     }
+
+    /// <summary>A room of virtual players, with the properties that LobbyManager gives a room it creates.</summary>
+    public static Room AddRoom(string name, string scene, int minutes, GameMode mode, int players, byte max) =>
+        StandIn.Photon.AddRoom(name, new RoomOptions {
+            MaxPlayers = max, PublishUserId = true, CleanupCacheOnLeave = false,
+            CustomRoomProperties = new Hashtable { ["scene"] = scene, ["gameTimeSec"] = minutes * 60, ["gameMode"] = mode, ["targetLength"] = 300, [MultiplayerController.GAME_OVER_KEY] = true },
+            CustomRoomPropertiesForLobby = new[] { "scene", "gameTimeSec", "gameMode" },
+        }, players);
 
     /// <summary>The bus on its spinning platform, painted in the player's colour.</summary>
     static NetworkSegment bus() {

@@ -8,14 +8,6 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 public class MultiplayerTests {
-    /// <summary>A room of virtual players, listed in the lobby with its map, minutes and mode.</summary>
-    static Room seed(string name, string scene, int minutes, GameMode mode, int players, byte max) =>
-        StandIn.Photon.AddRoom(name, new RoomOptions {
-            MaxPlayers = max,
-            CustomRoomProperties = new Hashtable { ["scene"] = scene, ["gameTimeSec"] = minutes * 60, ["gameMode"] = mode, ["targetLength"] = 300, [MultiplayerController.GAME_OVER_KEY] = true },
-            CustomRoomPropertiesForLobby = new[] { "scene", "gameTimeSec", "gameMode" },
-        }, players);
-
     static string scene => SceneManager.GetActiveScene().name;
 
     /// <summary>From the title into the lobby, stopping on the first frame the lobby runs.</summary>
@@ -56,7 +48,7 @@ public class MultiplayerTests {
     /// then its segments through the segment RPC.
     /// </summary>
     static NetworkPlayer joinHostedRoom(Game game, Vector3 hostBusAt, Quaternion facing, int hostSegments) {
-        seed("Hosted", "map_Suburbs", 3, GameMode.Multiplayer, 1, 4);
+        Lobby.AddRoom("Hosted", "map_Suburbs", 3, GameMode.Multiplayer, 1, 4);
         toLobby(game);
         game.Run("wait 0.2", "click Hosted");
         for (int i = 0; i < 600 && (MultiplayerController.script == null || state != NetworkGameStateNames.Queue); i++) Engine.Frame();
@@ -76,8 +68,8 @@ public class MultiplayerTests {
     [Fact]
     public void LobbyConnectsShowsTheNameTheBusColourAndTheOpenRoomsAndBackDisconnects() {
         using var game = new Game(steamName: "Rosa");
-        seed("Friends", "map_Suburbs", 5, GameMode.M_Pacifist, 2, 4);
-        seed("Full", "map_Paris", 3, GameMode.Multiplayer, 2, 2);
+        Lobby.AddRoom("Friends", "map_Suburbs", 5, GameMode.M_Pacifist, 2, 4);
+        Lobby.AddRoom("Full", "map_Paris", 3, GameMode.Multiplayer, 2, 2);
         toLobby(game);
         Assert.Contains("Connecting: CONNECTING...", game.Show());
         var shown = game.Run("wait 0.2", "show");
@@ -224,7 +216,7 @@ public class MultiplayerTests {
         Assert.Null(PhotonNetwork.CurrentRoom);
 
         game.Run("wait 0.2");
-        seed("Friends", "map_Suburbs", 5, GameMode.M_Pacifist, 2, 4);
+        Lobby.AddRoom("Friends", "map_Suburbs", 5, GameMode.M_Pacifist, 2, 4);
         game.Run("wait 0.1", "click Join random", "wait 4");
         Assert.Equal("Friends", PhotonNetwork.CurrentRoom.Name);
         Assert.Equal("map_Suburbs", scene);
@@ -233,7 +225,7 @@ public class MultiplayerTests {
     [Fact]
     public void AnOpenedRoomIsListedJoinsOnOneClickAsAGuestAndAFailedJoinFadesTheLoadingScreenOut() {
         using var game = new Game();
-        var closing = seed("Closing", "map_Suburbs", 3, GameMode.Multiplayer, 1, 2);
+        var closing = Lobby.AddRoom("Closing", "map_Suburbs", 3, GameMode.Multiplayer, 1, 2);
         toLobby(game);
         Assert.Contains("RoomInfo: Suburbs 5 mins [2/4]", game.Run("wait 0.2", "room Friends Suburbs Pacifist 5 2/4", "show"));
         var cover = LoadingScreen.script.screen;
@@ -267,7 +259,7 @@ public class MultiplayerTests {
     [Fact]
     public void CreateMakesTheRoomWithTheChosenModeMapTimePlayersPrivacyNameAndBusColourAndRefusesATakenName() {
         using var game = new Game();
-        seed("Taken", "map_Suburbs", 3, GameMode.Multiplayer, 1, 2);
+        Lobby.AddRoom("Taken", "map_Suburbs", 3, GameMode.Multiplayer, 1, 2);
         toLobby(game);
         var shown = game.Run("wait 0.2", "click First To", "show");
         Assert.Contains("Description: Pick up passengers to grow your bus. The first bus to reach the target length wins.", shown);
