@@ -14,7 +14,7 @@ public class BusStats
         int currentMostSegment = (int)localStats[MOST_SEGMENT_KEY];
 
 
-        currentStats.Add(TOTAL_SEGMENT_KEY, cumulSegmentCount + 1);
+        currentStats.Add(TOTAL_SEGMENT_KEY, cumulSegmentCount + Mathf.Max(0, addedSegments - (int)localStats[SEGMENT_KEY]));
         currentStats.Add(SEGMENT_KEY, addedSegments);
         currentStats.Add(MOST_SEGMENT_KEY, Mathf.Max(addedSegments, currentMostSegment));
     }

@@ -186,6 +186,9 @@ public class SegmentManager: MonoBehaviourPun
             detachSegmentAt(segId);
         }
 
+        events.onLoseSegmentCallback(trainCars.Count(segment => !isSegmentDetached(segment)), ids.Length);
+        onKillSegmentCallback(actorPlayerId, ids.Length);
+
         Invoke("rezipSegments", 4f);
     }
 
@@ -328,8 +331,8 @@ public class SegmentManager: MonoBehaviourPun
             detachSegmentAt(i);
         }
 
-        var segmentsDetached = endIndex - segmentId;
-        events.onLoseSegmentCallback(trainCars.Count, segmentsDetached);
+        var segmentsDetached = endIndex - segmentId + 1;
+        events.onLoseSegmentCallback(trainCars.Count(segment => !isSegmentDetached(segment)), segmentsDetached);
         onKillSegmentCallback(actorPlayerId, segmentsDetached);
 
         var isEmpty = trainCars.Count == 0;

@@ -177,6 +177,35 @@ public class MultiplayerTests {
     }
 
     [Fact]
+    public void SegmentsThatAMissileAndAShovelKnockOffCountAsLostAndTheEndScreenShowsTheShorterBus() {
+        MultiplayerConfig.IS_OVERRIDE_GAME_TIME = true;
+        MultiplayerConfig.OVERRIDE_GAME_TIME = 9;
+        try {
+            using var game = new Game(steamName: "Rosa");
+            create(game, "Multiplayer", "Suburbs");
+            start(game);
+            var me = NetworkPlayer.LocalPlayerInstance;
+            deliver(game);
+            int grown = me.segmentManager.segmentCount;
+            Assert.True(grown >= 2);
+            // another player's missile takes the first segment, then its shovel the last one, as its client sends them
+            me.photonView.RPC("detachSegmentAtRpc", RpcTarget.All, new[] { 0 }, me.playerId, "guest");
+            me.photonView.RPC("detachSegment", RpcTarget.All, grown - 1, MultiplayerConfig.RAMP_KILL_X_SEGMENTS, me.playerId, "guest", 4f);
+            var stats = PhotonNetwork.LocalPlayer.CustomProperties;
+            Assert.Equal(grown - 2, stats[BusStats.SEGMENT_KEY]);
+            Assert.Equal(2, stats[BusStats.TOTAL_SEGMENT_LOST_KEY]);
+            for (int i = 0; i < 900 && state != NetworkGameStateNames.End; i++) Engine.Frame();
+            game.Run("wait 2");
+            var shown = game.Show();
+            Assert.Contains("Segments: " + (grown - 2), shown);
+            Assert.Contains("Total: " + grown, shown);
+            Assert.Contains("Lost: 2", shown);
+        } finally {
+            MultiplayerConfig.IS_OVERRIDE_GAME_TIME = false;
+        }
+    }
+
+    [Fact]
     public void APacifistBusThatStallsDiesSpectatesAndEndsTheRoundWithItsCause() {
         using var game = new Game(steamName: "Rosa");
         create(game, "Pacifist", "Paris");
