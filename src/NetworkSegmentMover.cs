@@ -93,7 +93,7 @@ public class NetworkSegmentMover : MonoBehaviour
 
     private void updateSegmentPosition(BusSegment segment, int nthSegment, bool useZippedPosition)
     {
-        segmentAnimateState.updateState(segmentManager.segmentIndexToLerpOffset(nthSegment), segmentManager.segmentIndexToLerpOffset(nthSegment));
+        segmentAnimateState.updateState(segmentManager.segmentIndexToLerpOffset(nthSegment), segmentManager.lerpOffset);
         if (segmentAnimateState.finishAnimate)
         {
             nthSegment = nthSegment - Mathf.CeilToInt(segmentManager.segmentIndexToLerpOffset(nthSegment)) / 10;

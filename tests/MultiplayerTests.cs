@@ -377,6 +377,35 @@ public class MultiplayerTests {
     }
 
     [Fact]
+    public void AnotherBusThatLosesTwoSegmentsApartClosesEachGapWithoutOverrunningTheSegmentAhead() {
+        using var game = new Game();
+        var host = joinHostedRoom(game, new Vector3(100, 0, -250), Quaternion.identity, 5);
+        var body = host.GetComponent<Rigidbody>();
+        for (int i = 0; i < 360; i++) { body.velocity = host.transform.forward * 20; Engine.Frame(); }
+        body.velocity = Vector3.zero;
+        game.Run("wait 0.5");
+        var manager = host.segmentManager;
+        var segments = Enumerable.Range(0, 5).Select(manager.getTrainAtIndex).ToArray();
+        Assert.InRange(Vector3.Distance(segments[0].transform.position, segments[2].transform.position), 19, 21);
+
+        // segments 1 and 3 go: 2 closes up behind 0, 4 behind 2
+        host.photonView.RPC("detachSegmentAtRpc", RpcTarget.All, new[] { 1, 3 }, host.playerId, "guest");
+        int checkedFrames = 0;
+        for (int i = 0; i < 600 && manager.segmentCount == 5; i++) {
+            Engine.Frame();
+            if (manager.lerpOffset > 11 && manager.lerpOffset < 20) {
+                Assert.InRange(Vector3.Distance(segments[0].transform.position, segments[2].transform.position), 9, 11);
+                checkedFrames++;
+            }
+        }
+        Assert.NotEqual(0, checkedFrames);
+        Assert.Equal(3, manager.segmentCount);
+        game.Run("wait 0.5");
+        Assert.InRange(Vector3.Distance(segments[0].transform.position, segments[2].transform.position), 9, 11);
+        Assert.InRange(Vector3.Distance(segments[2].transform.position, segments[4].transform.position), 9, 11);
+    }
+
+    [Fact]
     public void AGuestsRoundStartsOnTheHostsSignalAndTheEndScreenListsBothPlayersWithTheLongerBusWinning() {
         MultiplayerConfig.IS_OVERRIDE_GAME_TIME = true;
         MultiplayerConfig.OVERRIDE_GAME_TIME = 2;
