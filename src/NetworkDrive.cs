@@ -41,11 +41,15 @@ public class NetworkDrive : MonoBehaviour
 
     void Update()
     {
-        state.usePlayerInput(config);
+        if (!isInputPaused)
+        {
+            state.usePlayerInput(config);
+        }
 
         applySteeringWheelVisuals();
 
         sound.engineSFX(lastVelocity, state, config, rb);
+        lastVelocity = rb.velocity.magnitude;
     }
 
     void FixedUpdate()

@@ -235,6 +235,11 @@ public class MultiplayerTests {
 
         var menu = game.Run("key Escape", "show");
         Assert.Contains("Resume: Resume", menu);
+        // the open menu holds the steering: D doesn't turn the bus
+        var bus = NetworkPlayer.LocalPlayerInstance.transform;
+        var heading = bus.eulerAngles.y;
+        game.Run("key D 1", "wait 1");
+        Assert.Equal(heading, bus.eulerAngles.y, 0.5f);
         Assert.DoesNotContain("Restart", menu);
         Assert.Contains("TutorialText", game.Run("click How to play", "show"));
         Assert.DoesNotContain("TutorialText", game.Run("click Got it", "show"));
