@@ -79,8 +79,18 @@ public class LobbyRoomManager : MonoBehaviour
             }
         }
 
+        count = 0;
+        foreach (Transform child in content)
+        {
+            if (roomUIs.ContainsValue(child.gameObject))
+            {
+                count++;
+                child.localPosition = calcPosition();
+            }
+        }
+
         content.sizeDelta =
-            new Vector2(0, (content.transform.childCount - 1) * (height + spacing));
+            new Vector2(0, count * (height + spacing));
     }
 
     public void removeRoom(string name)

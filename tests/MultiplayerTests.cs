@@ -270,6 +270,13 @@ public class MultiplayerTests {
         Assert.Equal(0, cover.alpha);
         Assert.Equal("Lobby", scene);
         Assert.DoesNotContain("Closing", game.Show());
+        // Friends moves up into the first row, and the list is one row long; a room opened now takes the second
+        var rows = LobbyManager.script.roomManager.content;
+        Assert.Equal(-40, rows.Find("Friends").localPosition.y);
+        Assert.Equal(84, rows.sizeDelta.y);
+        game.Run("room Later Suburbs Multiplayer 3 1/2");
+        Assert.Equal(-120, rows.Find("Later").localPosition.y);
+        Assert.Equal(168, rows.sizeDelta.y);
 
         // the list came twice since Friends opened: one click still joins once
         var log = new System.IO.StringWriter();
