@@ -27,7 +27,7 @@ public class MultiplayerStateReport
         reports = new List<PlayerReport>();
         foreach (var p in players) {
             PlayerReport pr = new PlayerReport(p.Key);
-            if (pr.isAlive() && pr.segmentCount > currentFarthestPlayer.segmentCount) {
+            if (pr.isAlive() && (pr.segmentCount > currentFarthestPlayer.segmentCount || !currentFarthestPlayer.isAlive())) {
                 currentFarthestPlayer = pr;
             }
             reports.Add(pr);

@@ -211,7 +211,7 @@ public class NetworkPlayer : MonoBehaviourPunCallbacks
                 this.bus.components.busDie();
             }
 
-            if (endCause != GameEndCause.NULL)
+            if (endCause != GameEndCause.NULL && this.controller != null)
             {
                 this.controller.endGameCheck();
             }

@@ -444,6 +444,53 @@ public class MultiplayerTests {
     }
 
     [Fact]
+    public void AHostWhoseEarlierRoundEndedInAStallBringsItsBusIntoTheQueueWithoutAnError() {
+        using var game = new Game();
+        Lobby.AddRoom("Hosted", "map_Suburbs", 3, GameMode.Multiplayer, 1, 4);
+        toLobby(game);
+        game.Run("wait 0.2", "click Hosted");
+        for (int i = 0; i < 600 && (MultiplayerController.script == null || state != NetworkGameStateNames.Queue); i++) Engine.Frame();
+        var host = PhotonNetwork.PlayerList[0];
+        host.SetCustomProperties(new Hashtable { [BusStats.PLAYER_ALIVE_KEY] = GameEndCause.STOPPED_MOVING });
+        game.Run("wait 0.1");
+
+        var log = new System.IO.StringWriter();
+        var stderr = System.Console.Error;
+        System.Console.SetError(log);
+        Debug.enabled = true;
+        var bus = StandIn.Photon.Instantiate(host, "NetworkPlayer", new Vector3(-30, 0, -150), Quaternion.identity).GetComponent<NetworkPlayer>();
+        game.Run("wait 0.5");
+        Debug.enabled = false;
+        System.Console.SetError(stderr);
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Same(bus, MultiplayerController.script.state.players[host]);
+        Assert.Equal(NetworkGameStateNames.Queue, state);
+    }
+
+    [Fact]
+    public void ALongerBusThatStallsLosesTheRoundToAShorterBusStillDriving() {
+        using var game = new Game(steamName: "Rosa");
+        var host = joinHostedRoom(game, new Vector3(-30, 0, -150), Quaternion.identity, 0);
+        host.photonView.RPC("receiveTrggerStart", RpcTarget.All);
+        for (int i = 0; i < 600 && state != NetworkGameStateNames.Driving; i++) Engine.Frame();
+        PhotonNetwork.CurrentRoom.SetCustomProperties(new Hashtable { ["activeDropOffs"] = new[] { 0 }, ["inactiveDropOffs"] = new int[0] });
+        deliver(game);
+        var me = NetworkPlayer.LocalPlayerInstance;
+        Assert.True(me.segmentManager.segmentCount >= 2);
+        host.photonView.RPC("addSegmentRPC", RpcTarget.All, host.playerId, 1);
+        PhotonNetwork.PlayerList[0].SetCustomProperties(new Hashtable { [BusStats.SEGMENT_KEY] = 1, [BusStats.MOST_SEGMENT_KEY] = 1 });
+
+        // the local bus runs into the north wall and stalls there
+        me.transform.position = new Vector3(0, 0, 280);
+        for (int i = 0; i < 900 && state != NetworkGameStateNames.End; i++) Engine.Frame();
+        Assert.Equal(GameEndCause.STOPPED_MOVING, PhotonNetwork.LocalPlayer.CustomProperties[BusStats.PLAYER_ALIVE_KEY]);
+        game.Run("wait 2");
+        var shown = game.Show();
+        Assert.Contains("Result: You Lose", shown);
+        Assert.Contains("Segments: " + me.segmentManager.segmentCount, shown);
+    }
+
+    [Fact]
     public void AnotherPlayerWhoLeavesMidRoundIsMarkedLeftAndTheLocalPlayerDrivesOn() {
         using var game = new Game(steamName: "Rosa");
         var host = joinHostedRoom(game, new Vector3(-30, 0, -150), Quaternion.identity, 0);
