@@ -25,7 +25,7 @@ public class BusVehicleAudio : MonoBehaviour
 
     private void Start()
     {
-        start.volume = JUMP_SFX_VOLUME;
+        jump.volume = JUMP_SFX_VOLUME;
     }
     void evaluateTireScreech(float lastVelocity, NetworkDriveState state, Rigidbody rb)
     {

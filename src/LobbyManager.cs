@@ -230,6 +230,8 @@ public class LobbyManager : MonoBehaviourPunCallbacks
     {
         foreach (RoomInfo roomInfo in roomList)
         {
+            this.roomList.RemoveAll(room => room.Name == roomInfo.Name);
+            if (!roomInfo.RemovedFromList) this.roomList.Add(roomInfo);
             roomManager.addOrUpdateRoom(roomInfo);
         }
 
@@ -239,7 +241,6 @@ public class LobbyManager : MonoBehaviourPunCallbacks
         if (goFirst)
         {
             Button target = goFirst.GetComponent<Button>();
-            this.roomList = roomList;
             updateNavButtons(exitToDesktop, target);
             updateNavButtons(settings, target);
             updateNavButtons(backToMainMenu, target);

@@ -40,7 +40,7 @@ public class M_FirstToStart : NetworkGameState
         
         foreach (NetworkPlayer player in state.players.Values)
         {
-            mover.startRecordingLine();
+            player.GetComponent<NetworkSegmentMover>().startRecordingLine();
         }
 
         controller.updateState(NetworkGameStateNames.Driving);
@@ -76,7 +76,7 @@ public class M_FirstToStart : NetworkGameState
         foreach(NetworkPlayer player in state.players.Values)
         {
             player.bus.resetPassengers();
-            mover.resetLine();
+            player.GetComponent<NetworkSegmentMover>().resetLine();
             player.segmentManager.resetAllSegments();
         }
         drive.pauseInput();

@@ -45,7 +45,7 @@ public class MultiplayerStart : NetworkGameState
 
     foreach (NetworkPlayer player in state.players.Values)
     {
-      mover.startRecordingLine();
+      player.GetComponent<NetworkSegmentMover>().startRecordingLine();
     }
 
     controller.updateState(NetworkGameStateNames.Driving);
@@ -85,7 +85,7 @@ public class MultiplayerStart : NetworkGameState
     foreach (NetworkPlayer player in state.players.Values)
     {
       player.bus.resetPassengers();
-      mover.resetLine();
+      player.GetComponent<NetworkSegmentMover>().resetLine();
       player.segmentManager.resetAllSegments();
     }
 

@@ -48,6 +48,7 @@ public class PowerUpManager : MonoBehaviourPun {
          PowerUpRamp ramp = powerUps[PowerUpNames.Ramp] as PowerUpRamp;
          ramp.onCollideWithSegment += closeShovel; 
          ramp.onActivateCallback += () => {
+             CancelInvoke("closeShovel");
              Invoke("closeShovel", MultiplayerConfig.RAMP_ACTIVE_TIME);
          };
     }
