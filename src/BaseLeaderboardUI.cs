@@ -56,8 +56,10 @@ public class BaseLeaderboardUI : MonoBehaviour {
             string condition = nameMeta.Length > 1 ? nameMeta[1] : "";
 
             // due to our way of tracking failures and restarts, the restarts coded as 999
-            int timeMs = 999;
-            int.TryParse(condition, out timeMs);
+            int timeMs;
+            if (!int.TryParse(condition, out timeMs)) {
+                timeMs = 999;
+            }
 
             LeaderboardRecordData record = new LeaderboardRecordData(name, timeMs, region, int.Parse(len));
 

@@ -14,12 +14,13 @@ public sealed class LeaderboardTests : IDisposable {
     readonly LeaderboardServer.Server server;
     readonly string url;
 
-    // The server holds, for Paris, a record from last month and eleven of this week; for Suburbs one.
+    // The server holds, for Paris, a record from last month and eleven of this week; for Suburbs one;
+    // for Miami a restart, whose name carries no time.
     public LeaderboardTests() {
         Directory.CreateDirectory(folder);
         var records = Path.Combine(folder, "records.tsv");
         var old = DateTime.Now.AddDays(-40).ToString(LeaderboardServer.Server.DateFormat, CultureInfo.InvariantCulture);
-        File.WriteAllText(records, "paris\t" + old + "\t1\t5000\tOld|600\n");
+        File.WriteAllText(records, "paris\t" + old + "\t1\t5000\tOld|600\nmiami\t" + old + "\t2\t300\tRex\n");
         server = new LeaderboardServer.Server(0, records, StandIn.Engine.DataFile("leaderboard-keys.tsv"));
         server.Start();
         url = server.Url;
@@ -61,6 +62,10 @@ public sealed class LeaderboardTests : IDisposable {
 
         game.Run("click Suburbs");
         Assert.Equal(new[] { "00:05 Sue 777" }.Concat(blanks(9)), rows());
+
+        // a restart is coded as 999 s
+        game.Run("click Miami");
+        Assert.Equal(new[] { "16:39 Rex 300" }.Concat(blanks(9)), rows());
     }
 
     [Fact]
