@@ -104,6 +104,7 @@ public class RebindController : MonoBehaviour
         done.OnSelect(null);
         StartCoroutine(CanvasGroupHelper.AnimateOpacity(cGroup, true, Multiplier));
         keyBindDisplay.pcView.Show();
+        _isPCView = true;
         OnOpenView();
     }
 

@@ -248,6 +248,13 @@ public class SettingsTests {
         Assert.Null(Widgets.Find("Controller"));
         Assert.DoesNotContain("Pad:", shown);
         Assert.Contains("Action: Jump\nKey1: J\n", shown);
+
+        // closed in the controller view and opened again, the panel shows the keyboard, and restores it
+        game.Run("joystick connect", "click Controller", "wait 0.5", "click Done", "wait 0.5", "click Controls", "wait 0.5");
+        Assert.Contains("Action: Jump\nKey1: J\n", game.Show());
+        game.Run("click RestoreDefault", "click Confirm", "key J");
+        Assert.False(player.GetButton("Jump"));
+        Assert.Contains("Action: Jump\nKey1: Space\n", game.Show());
     }
 
     [Fact]
