@@ -52,8 +52,8 @@ public class GameMaster : MonoBehaviour {
     
     void OnEnable() {
         // OnSceneLoaded then runs for every scene loaded afterwards, including scenes loaded
-        // through LoadScene.
-        SceneManager.sceneLoaded += OnSceneLoaded;
+        // through LoadScene. Only the kept instance listens: a duplicate is destroyed in its Awake.
+        if (script == this) SceneManager.sceneLoaded += OnSceneLoaded;
     }
 
     void OnSceneLoaded(Scene scene, LoadSceneMode mode) {

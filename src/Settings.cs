@@ -49,7 +49,9 @@ public class Settings : MonoBehaviour {
     }
 
     void OnEnable() {
-        SceneManager.sceneLoaded += OnSceneLoaded;
+        // Only the kept instance listens: a duplicate is destroyed at the end of the frame, after
+        // the scene load it would otherwise handle without its graphicsSettings.
+        if (script == this) SceneManager.sceneLoaded += OnSceneLoaded;
     }
     void OnDestroy() {
         SceneManager.sceneLoaded -= OnSceneLoaded;

@@ -15,6 +15,12 @@ public class TitleTests {
         var music = GameMaster.script.music;
         Assert.Same(music.songsForScenes[0], music.current);
         Assert.True(music.current.isPlaying);
+
+        // back at the title, whose own persistent objects give way to the kept ones
+        GameMaster.script.LoadScene(MapNames.Map.TITLE_MENU);
+        Assert.Contains("Cover: PRESS ANY KEY", game.Run("wait 3", "show"));
+        game.Run("key Space", "click Singleplayer", "wait 4");
+        Assert.StartsWith("scene: Menu", game.Show());
     }
 
     [Fact]

@@ -262,6 +262,7 @@ namespace StandIn {
         // ---- coroutines and Invoke ----
 
         internal static Coroutine startCoroutine(MonoBehaviour owner, IEnumerator routine) {
+            if (owner.destroyed) throw new InvalidOperationException("The object of type '" + owner.GetType().Name + "' has been destroyed but you are still trying to access it.");
             var co = new Coroutine(owner, routine);
             if (!owner.gameObject.activeInHierarchy) {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
