@@ -24,7 +24,8 @@ public class DriveMenu : MonoBehaviour
         Vector3 relativeSpeed = rb.velocity;
         relativeSpeed.y = 0;
         
-        Quaternion desiredRotation = Quaternion.LookRotation(relativeSpeed, Vector3.up);
+        // At rest (or moving only vertically) the bus keeps its heading.
+        Quaternion desiredRotation = relativeSpeed == Vector3.zero ? transform.rotation : Quaternion.LookRotation(relativeSpeed, Vector3.up);
         desiredRotation = Quaternion.Lerp(transform.rotation, desiredRotation, Time.deltaTime * 10);
         rb.MoveRotation(desiredRotation);
 

@@ -30,6 +30,7 @@ public class LoadingScreen : MonoBehaviour {
     }
 
     public void fadeIn(float timeToFade = 0.2f) {
+        StopAllCoroutines(); // This will cancel fadeOut if it was in progress
         screen.blocksRaycasts = true;
         StartCoroutine(fadeInStagger(timeToFade));
     }
@@ -40,7 +41,7 @@ public class LoadingScreen : MonoBehaviour {
         screen.alpha = 1f;
         loadingAnim.alpha = 1f;
         StartCoroutine(fadeOutUI(loadingAnim, timeToFade));
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSecondsRealtime(0.5f);
         yield return StartCoroutine(fadeOutUI(screen, timeToFade));
     }
 
@@ -48,7 +49,7 @@ public class LoadingScreen : MonoBehaviour {
         screen.alpha = 0f;
         loadingAnim.alpha = 0f;
         StartCoroutine(fadeInUI(screen, timeToFade));
-        yield return new WaitForSeconds(0.3f);
+        yield return new WaitForSecondsRealtime(0.3f);
         yield return StartCoroutine(fadeInUI(loadingAnim, timeToFade));
     }
 

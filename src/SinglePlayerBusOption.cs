@@ -35,6 +35,7 @@ public class SinglePlayerBusOption : MonoBehaviour, ISelectHandler, IDeselectHan
   public void populate(string busName, Sprite busImage, BusNames.BusName bus, int busCost, int totalCredits)
   {
     this.bus = bus;
+    this.busName.text = busName;
     this.busImage.sprite = busImage;
     credits.text = $"Credits: <b>{busCost}</b>";
     unlocked = busCost <= totalCredits;

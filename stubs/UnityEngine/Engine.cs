@@ -487,6 +487,12 @@ namespace UnityEngine {
         public void Reset() { }
     }
 
+    public sealed class WaitForSecondsRealtime : CustomYieldInstruction {
+        readonly float end;
+        public WaitForSecondsRealtime(float time) { end = Time.unscaledTime + time; }
+        public override bool keepWaiting => Time.unscaledTime < end;
+    }
+
     public sealed class WaitUntil : CustomYieldInstruction {
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
