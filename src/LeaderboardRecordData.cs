@@ -1,6 +1,6 @@
 /*
  * Serializable leaderboard entry with a name, date, length and time. CompareTo orders by length,
- * largest first, and returns 1 when lengths are equal. Sorting a list of these therefore puts the
+ * largest first, and returns 0 when lengths are equal. Sorting a list of these therefore puts the
  * longest entries first. Comparing with any other type throws.
  */
 using UnityEngine;
@@ -20,10 +20,12 @@ public class LeaderboardRecordData : IComparable {
     }
     public int CompareTo(object otherRecord) {
         if (otherRecord is LeaderboardRecordData) {
-            if ((otherRecord as LeaderboardRecordData).length >= this.length) {
+            if ((otherRecord as LeaderboardRecordData).length > this.length) {
                 return 1;
-            } else {
+            } else if ((otherRecord as LeaderboardRecordData).length < this.length) {
                 return -1;
+            } else {
+                return 0;
             }
         } else {
             throw new System.ArgumentException("Object is not a User");

@@ -69,8 +69,8 @@ public class MapScroller : MonoBehaviour, IPointerEnterHandler
   private IEnumerator scrollTo(SinglePlayerMapOption option)
   {
     float offset = -option.rect.sizeDelta.x / 2f;
-    float targetScrollVal = (option.rect.localPosition.x + offset + leftPadding) / container.sizeDelta.x;
-    while (scrollRect.horizontalScrollbar.value != targetScrollVal)
+    float targetScrollVal = Mathf.Clamp01((option.rect.localPosition.x + offset + leftPadding) / container.sizeDelta.x);
+    while (!Mathf.Approximately(scrollRect.horizontalScrollbar.value, targetScrollVal))
     {
       scrollRect.horizontalScrollbar.value = Mathf.Lerp(scrollRect.horizontalScrollbar.value, targetScrollVal, Time.deltaTime * scrollSpeed);
       yield return new WaitForEndOfFrame();

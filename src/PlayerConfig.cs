@@ -44,9 +44,9 @@ public class PlayerConfig {
 
     private BusNames.BusName validBus(BusNames.BusName bus) {
         int val = (int)bus;
-        // A negative enum value falls back to TRANSIT; values up to the count of enum names are
-        // kept as given.
-        if (0 > val || val > (int) Enum.GetNames(typeof(BusNames.BusName)).Length) {
+        // A negative enum value, or one not below the count of enum names, falls back to TRANSIT;
+        // the others are kept as given.
+        if (0 > val || val >= (int) Enum.GetNames(typeof(BusNames.BusName)).Length) {
             return BusNames.BusName.TRANSIT;
         }
         return bus;
