@@ -105,6 +105,7 @@ public class BusStopManager : MonoBehaviour
 				index++;
 			}
 		}
+		System.Array.Resize(ref busStops, index);
 	}
 
     public void addBusStopDeactivateCallback(System.Action<int> onPickedUp) {

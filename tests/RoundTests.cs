@@ -104,6 +104,14 @@ public class RoundTests {
         Assert.InRange(zone.passengerCount, BusStopZone.MIN_PASSENGER_COUNT, BusStopZone.MAX_PASSENGER_COUNT);
         Assert.Equal(8, Bus.bus.passengerCount);
         Assert.True(shows(game, "Full"), "the full-bus sign");
+
+        // the stops' object holds a bench and a sign by each stop too: a new round still refuels at the stops
+        var stops = BusStopManager.script.transform;
+        for (int i = stops.childCount; i > 0; i--) { Make.Go("Bench", stops); Make.Go("Sign", stops); }
+        game.Run("key R", "wait 3");
+        Bus.boost.refuelBoost(-0.8f);
+        for (int i = 0; i < 100 && Bus.transform.position.z < 88; i++) game.Run("wait 0.1");
+        Assert.InRange(Bus.boost.boostFuelCurrent, 20 + 50, 20 + 50 + 4 * 6);
     }
 
     [Fact]
