@@ -54,7 +54,7 @@ public class DropOffManager : MonoBehaviour {
             return -1;
         DropOff prevDropOff = dropOffs[previousDropOffId];
         int nextDropOffId = getNextRandomDropOffId();
-        while (dropOffs[nextDropOffId] == prevDropOff) {
+        while (dropOffs[nextDropOffId] == prevDropOff && inactiveDropOffs.Count > 1) {
             nextDropOffId = getNextRandomDropOffId();
         }
         return nextDropOffId;
@@ -67,7 +67,7 @@ public class DropOffManager : MonoBehaviour {
     private IEnumerator activateNextDropOffDelay(DropOff previousDropOff, int delay) {
         yield return new WaitForSeconds(delay);
         int nextDropOffId = getNextRandomDropOffId();
-        if (dropOffs.Length > 1) {
+        if (inactiveDropOffs.Count > 1) {
             while(dropOffs[nextDropOffId] == previousDropOff) {
                 nextDropOffId = getNextRandomDropOffId();
             }
