@@ -45,8 +45,11 @@ public class Breakable : MonoBehaviour
         transform.position = originalPos;
         if (hasJoint)
         {
-            gameObject.AddComponent<FixedJoint>();
             var fixedJoint = GetComponent<FixedJoint>();
+            if (!fixedJoint)
+            {
+                fixedJoint = gameObject.AddComponent<FixedJoint>();
+            }
             fixedJoint.breakForce = breakSettings.x;
             fixedJoint.breakTorque = breakSettings.y;
         }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class GravityMultiplier : MonoBehaviour
@@ -25,9 +26,18 @@ public class GravityMultiplier : MonoBehaviour
         }
     }
 
+    void OnTriggerExit(Collider other)
+    {
+        Rigidbody otherRigid = other.GetComponent<Rigidbody>();
+        if (!otherRigid) {
+            otherRigid = other.transform.root.GetComponent<Rigidbody>();
+        }
+        rigids.Remove(otherRigid);
+    }
+
     void FixedUpdate()
     {
-        foreach (Rigidbody r in rigids) {
+        foreach (Rigidbody r in rigids.Distinct()) {
             if (r == null) {
                 rigids = new List<Rigidbody>();
                 StartCoroutine(lateEnableCollider());

@@ -27,6 +27,7 @@ public class POITracker : MonoBehaviour {
             // lazily determine if we have to remove this target
             if (poiTarget.target == null || poiTarget.center == null) {
                 targets.Remove(key);
+                Destroy(poiTarget.arrow.gameObject);
             } else {
                 poiTarget.updateArrowWorldPosition();
             }

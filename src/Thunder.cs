@@ -1,6 +1,6 @@
 /*
- * On every frame with live particles, picks one of two thunder clips at even odds and starts it
- * after a random delay of 0.1 to 0.8 seconds.
+ * On every frame with live particles while no thunder plays or waits, picks one of two thunder
+ * clips at even odds and starts it after a random delay of 0.1 to 0.8 seconds.
  */
 using UnityEngine;
 
@@ -19,7 +19,7 @@ public class Thunder : MonoBehaviour
 
     void Update()
     {
-        if (m_Particles.particleCount > 0)
+        if (m_Particles.particleCount > 0 && !thunder.isPlaying)
         {
             
 
