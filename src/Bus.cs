@@ -146,7 +146,7 @@ public class Bus : MonoBehaviour
         float collisionVel = new Vector3(
             col.relativeVelocity.x,
             0,
-            0
+            col.relativeVelocity.z
         ).magnitude;
 
         playSparks(collisionVel, col.contacts[0].point);
