@@ -46,7 +46,7 @@ public class PlayerConfig {
         int val = (int)bus;
         // A negative enum value, or one not below the count of enum names, falls back to TRANSIT;
         // the others are kept as given.
-        if (0 > val || val >= (int) Enum.GetNames(typeof(BusNames.BusName)).Length) {
+        if (0 > val || val >= Enum.GetNames(typeof(BusNames.BusName)).Length) {
             return BusNames.BusName.TRANSIT;
         }
         return bus;
