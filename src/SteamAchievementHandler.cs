@@ -3,7 +3,7 @@ using Steamworks;
 
 public class SteamAchievementHandler : MonoBehaviour
 {
-    protected Callback<UserStatsReceived_t> m_GameOverlayActivated;
+    protected Callback<UserStatsReceived_t> m_UserStatsReceived;
     private static SteamAchievementHandler s_instance;
 
     private static SteamAchievementHandler Instance => 
@@ -14,7 +14,7 @@ public class SteamAchievementHandler : MonoBehaviour
     private void OnEnable()
     {
         if (!SteamManager.Initialized) return;
-        m_GameOverlayActivated = Callback<UserStatsReceived_t>.Create(OnReceiveStats);
+        m_UserStatsReceived = Callback<UserStatsReceived_t>.Create(OnReceiveStats);
         SteamUserStats.RequestCurrentStats();
     }
 
