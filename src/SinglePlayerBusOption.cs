@@ -12,8 +12,8 @@ public class SinglePlayerBusOption : MonoBehaviour, ISelectHandler, IDeselectHan
   public RectTransform rect;
   public BusNames.BusName bus;
   public Image chosenBorder;
-  public System.Action<SinglePlayerBusOption> onSelectCallback = (SinglePlayerBusOption mapOption) => { };
-  public System.Action<SinglePlayerBusOption> onChosenCallback = (SinglePlayerBusOption mapOption) => { };
+  public System.Action<SinglePlayerBusOption> onSelectCallback = (SinglePlayerBusOption busOption) => { };
+  public System.Action<SinglePlayerBusOption> onChosenCallback = (SinglePlayerBusOption busOption) => { };
   public System.Action<BusNames.BusName> onClickBus;
   private int spawns; // number of times this was enabled
   private bool unlocked;
