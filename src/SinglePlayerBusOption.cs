@@ -15,7 +15,7 @@ public class SinglePlayerBusOption : MonoBehaviour, ISelectHandler, IDeselectHan
   public System.Action<SinglePlayerBusOption> onSelectCallback = (SinglePlayerBusOption busOption) => { };
   public System.Action<SinglePlayerBusOption> onChosenCallback = (SinglePlayerBusOption busOption) => { };
   public System.Action<BusNames.BusName> onClickBus;
-  private int spawns; // number of times this was enabled
+  private int clicks; // number of times this was clicked since it was deselected
   private bool unlocked;
 
   private void Awake()
@@ -24,8 +24,8 @@ public class SinglePlayerBusOption : MonoBehaviour, ISelectHandler, IDeselectHan
     button = GetComponent<Button>();
     button.onClick.AddListener(() =>
     {
-      spawns += 1;
-      if (spawns > 1)
+      clicks += 1;
+      if (clicks > 1)
       {
         onSelectCallback(this);
       }
@@ -49,7 +49,7 @@ public class SinglePlayerBusOption : MonoBehaviour, ISelectHandler, IDeselectHan
 
   public void OnDeselect(BaseEventData eventData)
   {
-    spawns = 0;
+    clicks = 0;
   }
 
   public void OnSubmit(BaseEventData eventData)
