@@ -50,9 +50,9 @@ public class ZenritroClient : MonoBehaviour
     }
     private string getPreviousSunday()
     {
-        DateTime today = DateTime.Today.AddDays(-7);
-        int daysFromSunday = (0 - (int)today.DayOfWeek + 7) % 7;
-        DateTime previousSunday = today.AddDays(daysFromSunday);
+        DateTime weekAgo = DateTime.Today.AddDays(-7);
+        int daysFromSunday = (0 - (int)weekAgo.DayOfWeek + 7) % 7;
+        DateTime previousSunday = weekAgo.AddDays(daysFromSunday);
         return previousSunday.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
 
     }
