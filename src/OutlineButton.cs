@@ -24,11 +24,9 @@ public class OutlineButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
 
     public void setBackgroundOn(bool isOn, float speedMultiplier = 1f) {
         //set state of background and background label color
-        Color background_color = (isOn) ? backgroundOn : backgroundOff;
-        background.color = background_color;
+        background.color = (isOn) ? backgroundOn : backgroundOff;
 
-        Color label_color = (isOn) ? labelOn : labelOff;
-        label.color = label_color;
+        label.color = (isOn) ? labelOn : labelOff;
 
         // we don't set text color because its persistent between playes
     }
