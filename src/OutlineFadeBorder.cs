@@ -47,8 +47,7 @@ public class OutlineFadeBorder : MonoBehaviour, IPointerEnterHandler, IPointerEx
   private void hover(Color target)
   {
     StopAllCoroutines();
-    IEnumerator animOutline = animate(outline, target);
-    StartCoroutine(animOutline);
+    StartCoroutine(animate(outline, target));
   }
 
   private IEnumerator animate(Image img, Color target)
