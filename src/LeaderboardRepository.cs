@@ -49,8 +49,7 @@ public class LeaderboardRepository : MonoBehaviour
     {
         foreach(MapNames.Map map in maps)
         {
-            IEnumerator coroutine = loadLeaderboard(map);
-            StartCoroutine(coroutine);
+            StartCoroutine(loadLeaderboard(map));
         }
         yield return new WaitUntil(() => loadedDataCount == maps.Length);
         initialized = true;
