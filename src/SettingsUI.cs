@@ -84,8 +84,7 @@ public class SettingsUI : MonoBehaviour
         var optionIndices = new Dictionary<string, int>();
         for (var i = 0; i < uniqueLanguages.Length; i++)
         {
-            var o = new Dropdown.OptionData(uniqueLanguages[i]);
-            options.Add(o);
+            options.Add(new Dropdown.OptionData(uniqueLanguages[i]));
             optionIndices.Add(uniqueLanguages[i], i);
         }
         languageDropdown.AddOptions(options);
