@@ -91,7 +91,7 @@ public class LeaderboardRepository : MonoBehaviour
     }
     public IEnumerator submitscore(int length, string name, int seconds, MapNames.Map map)
     {
-		if(length <= 100) yield break;
+		if(length <= Configs.LeaderboardConfig.MinimumEligibleLength) yield break;
         Debug.Log("submitted score");
 		isSubmitting = true;
 		string result = "";
