@@ -50,8 +50,7 @@ public class MapScoreRepository
         foreach (MapNames.Map map in fileNames.Keys)
         {
             string saveFilePath = Path.Combine(_saveDirectory, fileNames[map]);
-            List<LeaderboardRecordData> mapScores = GetMapScores(_saveDirectory, saveFilePath);
-            scores[map] = mapScores;
+            scores[map] = GetMapScores(_saveDirectory, saveFilePath);
         }
         return scores;
     }
