@@ -30,7 +30,7 @@ public class DeathTimerUI : MonoBehaviour
         }
     }
 
-    public void assignNetworSegmentkManager(SegmentManager segmentManager)
+    public void assignNetworkSegmentManager(SegmentManager segmentManager)
     {
         lengthUI.segmentManager = segmentManager;
     }

@@ -49,7 +49,7 @@ public class MultiplayerDeathTimers : MonoBehaviour
         var obj = Instantiate(deathTimerPrefab, transform.position, Quaternion.identity, transform);
         var ui = obj.GetComponent<DeathTimerUI>();
         ui.setPlayerColor(color);
-        ui.assignNetworSegmentkManager(segmentManager);
+        ui.assignNetworkSegmentManager(segmentManager);
         opponentTimers.Add(userId, ui);
 
         obj.transform.localPosition = calcPosition();
