@@ -1,7 +1,7 @@
 /*
  * Runs a set of traffic cars under this object. Children whose names contain "car_" are templates:
  * they are collected and disabled in Awake. createAndStart spawns active copies at the templates'
- * positions, and stopAndDestory removes the copies so the circuit can start again. In menus the
+ * positions, and stopAndDestroy removes the copies so the circuit can start again. In menus the
  * circuit starts itself.
  */
 using System.Linq;
@@ -73,7 +73,7 @@ public class CarCircuit : MonoBehaviour {
     public void resume() {
     }
 
-    public void stopAndDestory()
+    public void stopAndDestroy()
     {
         for (int i = 0; i < currentCars.Length; i++) {
             if (currentCars[i] != null) Destroy(currentCars[i].gameObject);

@@ -161,7 +161,7 @@ public class GameStateHandler : MonoBehaviour
     {
         foreach(CarCircuit circuit in carCircuits)
         {
-            circuit.stopAndDestory();
+            circuit.stopAndDestroy();
         }
     }
 
