@@ -11,7 +11,6 @@ public class AerialStart : StartGameState
     public override void trigger(GameStateNames.GameStateName previousState)
     {
         resetDropOffs();
-        float actualDriveSpeed = (handler.spawnSettings ? handler.spawnSettings.speed : 0);
         base.trigger(previousState);
 
         handler.playerBus.boost.useInfiniteBoost(true);
