@@ -16,7 +16,5 @@ public class BusDriveConfigs : MonoBehaviour
             { BusDriveConfig.ENDLESS, endless},
             { BusDriveConfig.LOBBY, lobby},
         };
-
-        var chosenMode = driveConfigs[BusDriveConfig.CLASSIC];
     }
 }
