@@ -212,7 +212,7 @@ public class Bus : MonoBehaviour
 
     public virtual void foundDropOff()
     {
-        int numSegments = (int)((float)passengerCount / MultiplayerConfig.PASSENGERS_TO_SEGMENT);
+        int numSegments = (int)(passengerCount / MultiplayerConfig.PASSENGERS_TO_SEGMENT);
         components.segmentManager.createXSegments(numSegments);
 
         int max = (components.segmentManager.getTrainCount() + 1) * MultiplayerConfig.PASSENGER_CAPACITY_PER_SEGMENT;
