@@ -222,8 +222,6 @@ public class Bus : MonoBehaviour
 
     private int clampPassengerCount(int newPassengerCount)
     {
-        int maxPassengerCapacity = this.maxPassengerCapacity();
-
-        return Mathf.Clamp(newPassengerCount, 0, maxPassengerCapacity);
+        return Mathf.Clamp(newPassengerCount, 0, maxPassengerCapacity());
     }
 }
