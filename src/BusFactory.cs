@@ -45,7 +45,7 @@ public class BusFactory : MonoBehaviour {
     }
     public Bus createSinglePlayerBus(BusNames.BusName type, Vector3 spawnPos, Quaternion spawnRot, BusDriveConfig driveConfigType) {
         var driveConfig = GameMaster.script.busDriveConfigs.driveConfigs[driveConfigType];
-        var spawnedBus = Instantiate(busPrefabs.getBusPrefab(type).segment1, spawnPos, spawnRot) as GameObject;
+        var spawnedBus = Instantiate(busPrefabs.getBusPrefab(type).segment1, spawnPos, spawnRot);
         // The arrow is created as a child of the bus so that it moves with it. Its local rotation
         // is then zeroed so it starts aligned with the bus.
         var arrow = Instantiate(BusFactory.script.arrow, Vector3.zero, Quaternion.identity, spawnedBus.transform);
