@@ -31,7 +31,7 @@ public class BusLengthFill : MonoBehaviour
     public void setFill(int delta, int current, int max)
     {
         speedMultiplier = 1;
-        target = (float)current / (float)max;
+        target = (float)current / max;
         currCount.text = target == 1 ? "FULL" : current.ToString();
     }
 
