@@ -24,7 +24,7 @@ public class BusSeatIndicator : MonoBehaviour {
     }
 
     public void updateSeats(int delta, int curr, int max) {
-        ratio = (float)curr / (float)max;
+        ratio = (float)curr / max;
         alertFullBus(ratio);
         passengerCount.text = string.Format("{0}", curr);
     }
