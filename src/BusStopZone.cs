@@ -98,8 +98,8 @@ public class BusStopZone : MonoBehaviour
 	{
 		var ragdollCount = 
 			(int) Mathf.Lerp(
-				(float)MIN_RAGDOLL_COUNT, 
-				(float)MAX_RAGDOLL_COUNT, 
+				MIN_RAGDOLL_COUNT, 
+				MAX_RAGDOLL_COUNT, 
 				passengerCount / (float) MAX_PASSENGER_COUNT);
 		var index = 0;
 
