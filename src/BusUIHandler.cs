@@ -30,15 +30,15 @@ public class BusUIHandler : TransitionUIHandler
 
     private IEnumerator moveTo(Vector3[] target, int alpha, float time)
     {
-        float speed1 = Vector3.Distance(header.localPosition, target[0]) / time;
-        float speed2 = Vector3.Distance(maps.localPosition, target[1]) / time;
+        float headerSpeed = Vector3.Distance(header.localPosition, target[0]) / time;
+        float mapsSpeed = Vector3.Distance(maps.localPosition, target[1]) / time;
 
         while (header.localPosition != target[0])
         {
             header.localPosition = (Vector3.MoveTowards(header.localPosition,
-                target[0], Time.deltaTime * speed1));
+                target[0], Time.deltaTime * headerSpeed));
             maps.localPosition = (Vector3.MoveTowards(maps.localPosition,
-                target[1], Time.deltaTime * speed2));
+                target[1], Time.deltaTime * mapsSpeed));
             group.alpha = Mathf.MoveTowards(group.alpha, alpha, Time.deltaTime / time);
             yield return new WaitForEndOfFrame();
         }
