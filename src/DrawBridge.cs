@@ -14,12 +14,12 @@ public class DrawBridge : MonoBehaviour
 	private void Update()
 	{
         Vector3 upsideDownAngle = new Vector3(gameObject.transform.localEulerAngles.x, gameObject.transform.localEulerAngles.y, -35);
-        Quaternion q1 = Quaternion.Euler(upsideDownAngle);
+        Quaternion targetRotation = Quaternion.Euler(upsideDownAngle);
         if (timer <= 0)
         {
             timer = delay;
         }
         timer -= Time.deltaTime;
-        transform.rotation = Quaternion.RotateTowards(transform.rotation, q1, speed * Time.deltaTime);
+        transform.rotation = Quaternion.RotateTowards(transform.rotation, targetRotation, speed * Time.deltaTime);
         }
 }
