@@ -29,8 +29,8 @@ public class Centrifuge : MonoBehaviour
         NetworkDrive car = other.transform.root.GetComponent<NetworkDrive>();
         if (rb)
         {
-            Vector3 projectedTowardsCenter = Vector3.ProjectOnPlane(rb.position - transform.position, axis);
-            rb.AddForce(projectedTowardsCenter  * strength, ForceMode.Acceleration);
+            Vector3 projectedFromCenter = Vector3.ProjectOnPlane(rb.position - transform.position, axis);
+            rb.AddForce(projectedFromCenter  * strength, ForceMode.Acceleration);
             if(car != null){
                  car.config.airCorrectMultiplier = 0.0f;
                 car.config.maxVerticalAngle = 360.0f;
