@@ -27,14 +27,14 @@ public class POITarget {
 
         float distance = delta.magnitude;
         Vector3 pos = target.transform.position;
-        bool isWithinRange = distance > maxRange;
+        bool isOutOfRange = distance > maxRange;
 
-        if (isWithinRange) {
+        if (isOutOfRange) {
             pos = clampIndicatorToUiBounds(delta);
         }
         pos.y = ARROW_Z_POSITION;
         arrow.transform.position = pos;
-        arrow.gameObject.SetActive(alwaysShow || isWithinRange);
+        arrow.gameObject.SetActive(alwaysShow || isOutOfRange);
     }
 
     private Vector3 clampIndicatorToUiBounds(Vector3 delta) {
