@@ -18,18 +18,18 @@ public class Passenger : MonoBehaviour
 	Rigidbody[] rigids;
 
     Dictionary<string, Vector3> initialPositions;
-    Dictionary<string, Quaternion> inititalRotations;
+    Dictionary<string, Quaternion> initialRotations;
 
     public void saveInitialTransforms()
     {
         rigids = GetComponentsInChildren<Rigidbody>();
         initialPositions = new Dictionary<string, Vector3>();
-        inititalRotations = new Dictionary<string, Quaternion>();
+        initialRotations = new Dictionary<string, Quaternion>();
 
         foreach (Rigidbody rigid in rigids)
         {
             initialPositions.Add(rigid.name, rigid.transform.localPosition);
-            inititalRotations.Add(rigid.name, rigid.transform.localRotation);
+            initialRotations.Add(rigid.name, rigid.transform.localRotation);
         }
     }
 
