@@ -41,11 +41,11 @@ public class PassengerPool : MonoBehaviour
     initialized = false;
   }
 
-  public static void recycleIdlePassenger(GameObject passsenger)
+  public static void recycleIdlePassenger(GameObject passenger)
   {
-    passsenger.SetActive(false);
-    passsenger.transform.SetParent(null);
-    idlePool.Enqueue(passsenger);
+    passenger.SetActive(false);
+    passenger.transform.SetParent(null);
+    idlePool.Enqueue(passenger);
   }
 
   public static GameObject placeRandomIdle(Vector3 position, Quaternion rotation)
