@@ -25,10 +25,10 @@ public class PassengerPool : MonoBehaviour
   {
     instance = this;
     idlePool = new Queue<GameObject>();
-    StartCoroutine(OnBusStopManagerInitalized());
+    StartCoroutine(OnBusStopManagerInitialized());
   }
 
-  private IEnumerator OnBusStopManagerInitalized()
+  private IEnumerator OnBusStopManagerInitialized()
   {
     yield return new WaitUntil(() => BusStopManager.script != null);
     
