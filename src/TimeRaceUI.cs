@@ -16,9 +16,9 @@ public class TimeRaceUI : MonoBehaviour
     public void setTime(float time)
 	{
 		float decRed = (int)(time * 10) / 10f; // reduce sig figs to 1 past decimal
-		string formated = "" + decRed;
-		formated += decRed%1 == 0 ? ".0" : "";
-		this.time.text = formated;
+		string formatted = "" + decRed;
+		formatted += decRed%1 == 0 ? ".0" : "";
+		this.time.text = formatted;
         timerWarn.setValue((int)time);
 	}
 }
