@@ -126,8 +126,7 @@ public class HUDHandler : MonoBehaviour
         events.onStartEndCheck += () => keepMovingPanel.showPanel(true);
         events.onUpdateEndCheck += (float seconds) => {
 
-            var n = (float) (int)(seconds * 100f) / 100f;
-            keepMovingPanel.setEndTimer(n);
+            keepMovingPanel.setEndTimer((int)(seconds * 100f) / 100f);
         };
     }
 
