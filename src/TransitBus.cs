@@ -41,7 +41,7 @@ public class TransitBus : Bus
 
     public override void foundDropOff()
     {
-        int numSegments = (int)((float)passengerCount / MultiplayerConfig.PASSENGERS_TO_SEGMENT);
+        int numSegments = (int)(passengerCount / MultiplayerConfig.PASSENGERS_TO_SEGMENT);
         components.segmentManager.createXSegments(numSegments, sharedMaterialInstances[1]);
 
         int max = (components.segmentManager.getTrainCount() + 1) * MultiplayerConfig.PASSENGER_CAPACITY_PER_SEGMENT;
