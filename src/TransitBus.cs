@@ -53,7 +53,6 @@ public class TransitBus : Bus
     {
         yield return new WaitUntil(() =>
         {
-            Color color = busColor;
             return true;
         });
 
