@@ -8,7 +8,7 @@ public class TimeRaceHUD: MonoBehaviour
     {
         this.timeRaceUI.gameObject.SetActive(true);
         (events as TimeRaceEvents).onTimeUpdated += this.timeRaceUI.setTime;
-        (events as TimeRaceEvents).onEndGame += ((BusComponents playerBus) =>
+        events.onEndGame += ((BusComponents playerBus) =>
         {
             this.timeRaceUI.gameObject.SetActive(false);
         });
