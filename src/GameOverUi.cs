@@ -30,10 +30,10 @@ public class GameOverUi : MonoBehaviour
             showPanel(true);
         });
         var map = GameMaster.currentScene;
-        DisableLeaderboardView(AllowedConfigs.doesMapHaveLeaderboard(map));
+        EnableLeaderboardView(AllowedConfigs.doesMapHaveLeaderboard(map));
     }
 
-    public void DisableLeaderboardView(bool doesMapHaveLeaderboard)
+    public void EnableLeaderboardView(bool doesMapHaveLeaderboard)
     {
         nav.leaderboard.gameObject.SetActive(doesMapHaveLeaderboard);
         nav.leaderboard.interactable = doesMapHaveLeaderboard;
