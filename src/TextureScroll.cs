@@ -28,9 +28,9 @@ public class TextureScroll : MonoBehaviour
         float offset2 = Time.time * speed2;
         
 
-        Material mat1 = rend.materials[mat];
-        mat1.SetTextureOffset("_MainTex", new Vector2(offset1, 0));
-        mat1.SetTextureOffset("_DetailAlbedoMap", new Vector2(offset2, 0));
+        Material material = rend.materials[mat];
+        material.SetTextureOffset("_MainTex", new Vector2(offset1, 0));
+        material.SetTextureOffset("_DetailAlbedoMap", new Vector2(offset2, 0));
 
     }
 }

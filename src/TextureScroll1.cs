@@ -27,9 +27,9 @@ public class TextureScroll1 : MonoBehaviour
         Vector2 offset2 = Time.time * speed2;
         
 
-        Material mat1 = rend.materials[mat];
-        mat1.SetTextureOffset("_MainTex", offset1);
-        mat1.SetTextureOffset("_DetailAlbedoMap", offset2);
+        Material material = rend.materials[mat];
+        material.SetTextureOffset("_MainTex", offset1);
+        material.SetTextureOffset("_DetailAlbedoMap", offset2);
 
     }
 }
