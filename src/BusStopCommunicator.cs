@@ -17,27 +17,27 @@ public class BusStopCommunicator : MonoBehaviourPunCallbacks {
     private void Start(){
         BusStopManager.script.addBusStopDeactivateCallback(propagateTurnOffBusStop);
         if (PhotonNetwork.IsMasterClient) {
-            BusStopManager.script.onActivateNextStop += propgateNextBusStop;
+            BusStopManager.script.onActivateNextStop += propagateNextBusStop;
         } else {
             joinedGame();
         }
     }
 
-    private void propgateNextBusStop(int busStopId) {
+    private void propagateNextBusStop(int busStopId) {
         Hashtable properties = PhotonNetwork.CurrentRoom.CustomProperties;
         List<int> stopIds = properties.ContainsKey(ACTIVE_STOPS_KEY) ? new List<int>((int[]) properties[ACTIVE_STOPS_KEY]) : new List<int>();
         stopIds.Add(busStopId);
-        propgateBusStops(stopIds);
+        propagateBusStops(stopIds);
     }
 
     private void propagateTurnOffBusStop(int busStopId) {
         Hashtable properties = PhotonNetwork.CurrentRoom.CustomProperties;
         List<int> stopIds = properties.ContainsKey(ACTIVE_STOPS_KEY) ? new List<int>((int[]) properties[ACTIVE_STOPS_KEY]) : new List<int>();
         stopIds.Remove(busStopId);
-        propgateBusStops(stopIds);
+        propagateBusStops(stopIds);
     }
 
-    private void propgateBusStops(List<int> activeBusStopIds) {
+    private void propagateBusStops(List<int> activeBusStopIds) {
         Hashtable hash = new Hashtable();
         hash[ACTIVE_STOPS_KEY] = activeBusStopIds.ToArray();
         PhotonNetwork.CurrentRoom.SetCustomProperties(hash);
@@ -62,7 +62,7 @@ public class BusStopCommunicator : MonoBehaviourPunCallbacks {
     public override void OnMasterClientSwitched(Player newMasterClient) {
         if (PhotonNetwork.IsMasterClient) {
             BusStopManager.script.gameStart(PhotonNetwork.IsMasterClient);
-            BusStopManager.script.onActivateNextStop += propgateNextBusStop;
+            BusStopManager.script.onActivateNextStop += propagateNextBusStop;
         }
     }
 
