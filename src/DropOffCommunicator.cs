@@ -61,7 +61,7 @@ public class DropOffCommunicator : MonoBehaviourPunCallbacks {
     }
 
     public void consumeDropOff(DropOff dropOff) {
-        photonView.RPC("propgateNextDropOff", RpcTarget.MasterClient, dropOff.id);
+        photonView.RPC("propagateNextDropOff", RpcTarget.MasterClient, dropOff.id);
     }
 
     private int[] turnOffPreviousDropOff(int prevDropOffId, int nextDropOff) {
@@ -74,7 +74,7 @@ public class DropOffCommunicator : MonoBehaviourPunCallbacks {
     }
 
     [PunRPC]
-    private void propgateNextDropOff(int prevDropOffId) {
+    private void propagateNextDropOff(int prevDropOffId) {
         int newDropOff = DropOffManager.script.selectNextDropOff(prevDropOffId);
         if (newDropOff < 0)
             return;

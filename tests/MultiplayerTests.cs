@@ -126,10 +126,10 @@ public class MultiplayerTests {
             // two other players reach the same drop-off together: the master moves it on the first word, then the second comes
             int taken = DropOffManager.script.activeDropOffs.First().id;
             var communicator = DropOffCommunicator.script.photonView;
-            communicator.RPC("propgateNextDropOff", RpcTarget.MasterClient, taken);
+            communicator.RPC("propagateNextDropOff", RpcTarget.MasterClient, taken);
             game.Run("wait 0.1");
             Assert.Equal(new[] { taken }, (int[])PhotonNetwork.CurrentRoom.CustomProperties["inactiveDropOffs"]);
-            var late = System.Threading.Tasks.Task.Run(() => communicator.RPC("propgateNextDropOff", RpcTarget.MasterClient, taken));
+            var late = System.Threading.Tasks.Task.Run(() => communicator.RPC("propagateNextDropOff", RpcTarget.MasterClient, taken));
             Assert.True(late.Wait(5000), "the master answers the late word, with no other drop-off to move it to");
             game.Run("wait 7");
             Assert.Equal(NetworkGameStateNames.End, state);
