@@ -23,8 +23,8 @@ public class DropOffCommunicator : MonoBehaviourPunCallbacks {
         DropOffManager.script.initializeDropOffs();
         if (PhotonNetwork.IsMasterClient) {
             Hashtable hash = new Hashtable();
-            hash[ACTIVE_DROP_OFF_KEY] = (int[]) new int[0];
-            hash[INACTIVE_DROP_OFF_KEY] = (int[]) new int[0];
+            hash[ACTIVE_DROP_OFF_KEY] = new int[0];
+            hash[INACTIVE_DROP_OFF_KEY] = new int[0];
             PhotonNetwork.CurrentRoom.SetCustomProperties(hash);
             Invoke("activateInitialDropOff", 1f);
             Invoke("activateInitialDropOff", 3f);
