@@ -172,13 +172,13 @@ public class LobbyManager : MonoBehaviourPunCallbacks
             defaultRoomOptions.IsVisible = !isPrivate;
             defaultRoomOptions.IsOpen = false;
 
-            Hashtable test = new Hashtable();
-            test.Add("scene", createRoomConfig.sceneName);
-            test.Add("gameTimeSec", createRoomConfig.gameTimeSec);
-            test.Add("gameMode", createRoomConfig.gameMode);
-            test.Add("targetLength", createRoomConfig.targetLength);
-            test.Add(MultiplayerController.GAME_OVER_KEY, true);
-            defaultRoomOptions.CustomRoomProperties = test;
+            Hashtable roomProperties = new Hashtable();
+            roomProperties.Add("scene", createRoomConfig.sceneName);
+            roomProperties.Add("gameTimeSec", createRoomConfig.gameTimeSec);
+            roomProperties.Add("gameMode", createRoomConfig.gameMode);
+            roomProperties.Add("targetLength", createRoomConfig.targetLength);
+            roomProperties.Add(MultiplayerController.GAME_OVER_KEY, true);
+            defaultRoomOptions.CustomRoomProperties = roomProperties;
             defaultRoomOptions.CustomRoomPropertiesForLobby = new[]
             {
                 "scene", "gameTimeSec",
