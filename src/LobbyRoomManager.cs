@@ -55,7 +55,7 @@ public class LobbyRoomManager : MonoBehaviour
         string name = roomInfo.Name;
         if (roomUIs.ContainsKey(name))
         {
-            roomUIs[name].GetComponent<LobbyRoomUI>().initalize(name, roomInfo.PlayerCount, roomInfo.MaxPlayers,
+            roomUIs[name].GetComponent<LobbyRoomUI>().initialize(name, roomInfo.PlayerCount, roomInfo.MaxPlayers,
                 gameTimeSec, gameMode, config);
         }
         else
@@ -112,7 +112,7 @@ public class LobbyRoomManager : MonoBehaviour
         GameObject g = Instantiate(roomPrefab, Vector3.zero, Quaternion.identity, content);
         g.name = roomName;
         LobbyRoomUI ui = g.GetComponent<LobbyRoomUI>();
-        ui.initalize(roomName, playerCount, maxPlayers, gameTimeSec, gameMode, config);
+        ui.initialize(roomName, playerCount, maxPlayers, gameTimeSec, gameMode, config);
         ui.transform.localPosition = calcPosition();
         roomUIs.Add(roomName, g);
     }

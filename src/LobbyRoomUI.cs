@@ -18,7 +18,7 @@ public class LobbyRoomUI : MonoBehaviour
         GetComponent<Button>().onClick.AddListener(() => { _onClick(); });
     }
 
-    public void initalize(string name, int current, int max,
+    public void initialize(string name, int current, int max,
         int gameTimeSec, string gameMode, ScenePrefabConfig config)
     {
         setName(name);
