@@ -12,7 +12,7 @@ public class MultiplayerConfig
     public static readonly float PASSENGERS_TO_SEGMENT = 3;
     public static readonly int PASSENGER_CAPACITY_PER_SEGMENT = 8;
 
-    public static readonly int INIFINITE_BOOST_DURATION = 10;
+    public static readonly int INFINITE_BOOST_DURATION = 10;
     public static readonly int POWER_UP_PASSENGER_COST = 1;
     public static readonly float SEGMENT_GROW_SPEED_MULTIPLIER = 30;
     public static readonly float REZIP_SPEED = 100f;

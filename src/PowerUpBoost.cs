@@ -10,7 +10,7 @@ public class PowerUpBoost : PowerUp
         // Reset Before Start
         boost.useInfiniteBoost(true);
 
-        Invoke("deactivate", MultiplayerConfig.INIFINITE_BOOST_DURATION);
+        Invoke("deactivate", MultiplayerConfig.INFINITE_BOOST_DURATION);
 
         noise.Play();
 

@@ -51,7 +51,7 @@ public class PowerUpUIManager : MonoBehaviour
         ramp.onDeactivateCallback += activePowerUp.reset;
 
         PowerUpBoost boost = powerUpManager.getPowerUp(PowerUpNames.Boost) as PowerUpBoost;
-        boost.onActivateCallback += delegate { activePowerUp.setToActive(MultiplayerConfig.INIFINITE_BOOST_DURATION); };
+        boost.onActivateCallback += delegate { activePowerUp.setToActive(MultiplayerConfig.INFINITE_BOOST_DURATION); };
         boost.onDeactivateCallback += activePowerUp.reset;
     }
 
