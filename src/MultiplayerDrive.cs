@@ -12,7 +12,7 @@ public class MultiplayerDrive : NetworkGameState
     components = Bus.localBus.components;
     busHealth = controller.busHealth;
     Bus.localBus.toggleActiveBus(true);
-    StartCoroutine(intialTimerDelay());
+    StartCoroutine(initialTimerDelay());
   }
 
   public override void exit()
@@ -38,7 +38,7 @@ public class MultiplayerDrive : NetworkGameState
     }
   }
 
-  IEnumerator intialTimerDelay()
+  IEnumerator initialTimerDelay()
   {
     yield return new WaitForSeconds(2f);
     isAfterInitialDelay = true;
