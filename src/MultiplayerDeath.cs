@@ -15,7 +15,6 @@ public class MultiplayerDeath : NetworkGameState
         NetworkPlayer.LocalPlayerInstance.GetComponent<NetworkDrive>().pauseInput();
         NetworkPlayer.LocalPlayerInstance.GetComponent<Bus>().toggleActiveBus(false);
         networkBoost.deactivate();
-        List<NetworkPlayer> others = new List<NetworkPlayer>();
         players = new NetworkPlayer[controller.state.players.Count];
         controller.state.players.Values.CopyTo(players, 0);
         spectate();
