@@ -42,9 +42,8 @@ public class MultiplayerEnd : NetworkGameState
 
       float unscaledDeltaTime = Time.unscaledDeltaTime;
       float slowdownFactor = 4;
-      float formula = unscaledDeltaTime * slowdownFactor;
 
-      t -= formula;
+      t -= unscaledDeltaTime * slowdownFactor;
       yield return new WaitForSeconds(Time.unscaledDeltaTime);
     }
 
