@@ -22,9 +22,9 @@ public class MultiplayerEndResultUI : MonoBehaviour
 
         foreach (var row in multiplayerEndRows)
         {
-            GameObject row1 = Instantiate(rowPrefab, transform.position, Quaternion.identity, content);
-            MultiplayerEndResultRow endRow = row1.GetComponent<MultiplayerEndResultRow>();
-            row1.SetActive(true);
+            GameObject rowGo = Instantiate(rowPrefab, transform.position, Quaternion.identity, content);
+            MultiplayerEndResultRow endRow = rowGo.GetComponent<MultiplayerEndResultRow>();
+            rowGo.SetActive(true);
             endRow.initialize(row);
         }
     }
