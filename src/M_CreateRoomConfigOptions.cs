@@ -39,20 +39,20 @@ public class M_CreateRoomConfigOptions : MonoBehaviour
     {
         for (int i = 0; i < gameTime.Length; i++)
         {
-            var temp = i;
+            var index = i;
             gameTime[i].button.onClick.AddListener(delegate {
-                RoomOptionPresetButton option = gameTime[temp].GetComponent<RoomOptionPresetButton>();
+                RoomOptionPresetButton option = gameTime[index].GetComponent<RoomOptionPresetButton>();
                 LobbyManager.script.createRoomConfig.updateGameTime(option.numberValue);
-                activateOption(temp, gameTime);
+                activateOption(index, gameTime);
             });
         }
         for (int i = 0; i < playerCount.Length; i++)
         {
-            var temp = i;
+            var index = i;
             playerCount[i].button.onClick.AddListener(delegate {
-                RoomOptionPresetButton option = playerCount[temp].GetComponent<RoomOptionPresetButton>();
+                RoomOptionPresetButton option = playerCount[index].GetComponent<RoomOptionPresetButton>();
                 LobbyManager.script.createRoomConfig.updatePlayerCount(option.numberValue);
-                activateOption(temp, playerCount);
+                activateOption(index, playerCount);
             });
         }
         createButton.onClick.AddListener(delegate
