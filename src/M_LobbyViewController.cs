@@ -25,9 +25,9 @@ public class M_LobbyViewController : MonoBehaviour
         gameModeOptions.buttons[0].button.onClick.AddListener(showRoomList);
         for (int i = 1; i < gameModeOptions.buttons.Length; i++)
         {
-            var temp = i;
+            var index = i;
             gameModeOptions.buttons[i].button.onClick.AddListener(delegate {
-                RoomOptionPresetButton roomOption = gameModeOptions.buttons[temp].presetButton;
+                RoomOptionPresetButton roomOption = gameModeOptions.buttons[index].presetButton;
                 LobbyManager.script.createRoomConfig.gameMode = GameModeHumanText.labelToGameMode(roomOption.stringValue);
                 targetLengthGo.SetActive(LobbyManager.script.createRoomConfig.gameMode == GameMode.M_First_To);
                 gameTimeGo.SetActive(!(LobbyManager.script.createRoomConfig.gameMode == GameMode.M_First_To));
@@ -38,9 +38,9 @@ public class M_LobbyViewController : MonoBehaviour
 
         for (int i = 0; i < mapOptionGroup.buttons.Length; i++)
         {
-            var temp = i;
+            var index = i;
             mapOptionGroup.buttons[i].button.onClick.AddListener(delegate {
-                RoomOptionPresetButton roomOption = mapOptionGroup.buttons[temp].presetButton;
+                RoomOptionPresetButton roomOption = mapOptionGroup.buttons[index].presetButton;
                 ScenePrefabConfig scene = scenePrefabConfigs.getScenePrefab((MapNames.Map) roomOption.numberValue);
                 string sceneName = scene.sceneName;
                 backgroundGraphic.sprite = scene.image;
