@@ -122,12 +122,12 @@ public class NetworkPlayer : MonoBehaviourPunCallbacks
     {
         if (PhotonNetwork.IsMasterClient)
         {
-            photonView.RPC("receiveTrggerStart", RpcTarget.All);
+            photonView.RPC("receiveTriggerStart", RpcTarget.All);
         }
     }
 
     [PunRPC]
-    public void receiveTrggerStart()
+    public void receiveTriggerStart()
     {
         this.controller.state.triggerStartGame = true;
     }

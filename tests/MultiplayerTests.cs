@@ -434,7 +434,7 @@ public class MultiplayerTests {
             var host = joinHostedRoom(game, new Vector3(-30, 0, -150), Quaternion.identity, 0);
             game.Run("key Return", "wait 0.5");
             Assert.Equal(NetworkGameStateNames.Queue, state);
-            host.photonView.RPC("receiveTrggerStart", RpcTarget.All);
+            host.photonView.RPC("receiveTriggerStart", RpcTarget.All);
             game.Run("wait 1");
             Assert.Equal(NetworkGameStateNames.Start, state);
             host.photonView.RPC("addSegmentRPC", RpcTarget.All, host.playerId, 3);
@@ -479,7 +479,7 @@ public class MultiplayerTests {
     public void ALongerBusThatStallsLosesTheRoundToAShorterBusStillDriving() {
         using var game = new Game(steamName: "Rosa");
         var host = joinHostedRoom(game, new Vector3(-30, 0, -150), Quaternion.identity, 0);
-        host.photonView.RPC("receiveTrggerStart", RpcTarget.All);
+        host.photonView.RPC("receiveTriggerStart", RpcTarget.All);
         for (int i = 0; i < 600 && state != NetworkGameStateNames.Driving; i++) Engine.Frame();
         PhotonNetwork.CurrentRoom.SetCustomProperties(new Hashtable { ["activeDropOffs"] = new[] { 0 }, ["inactiveDropOffs"] = new int[0] });
         deliver(game);
@@ -502,7 +502,7 @@ public class MultiplayerTests {
     public void AnotherPlayerWhoLeavesMidRoundIsMarkedLeftAndTheLocalPlayerDrivesOn() {
         using var game = new Game(steamName: "Rosa");
         var host = joinHostedRoom(game, new Vector3(-30, 0, -150), Quaternion.identity, 0);
-        host.photonView.RPC("receiveTrggerStart", RpcTarget.All);
+        host.photonView.RPC("receiveTriggerStart", RpcTarget.All);
         for (int i = 0; i < 600 && state != NetworkGameStateNames.Driving; i++) Engine.Frame();
         var leaving = PhotonNetwork.PlayerList[0];
         StandIn.Photon.Leave(leaving);
