@@ -21,12 +21,12 @@ public class PlayerCommunicator : MonoBehaviourPunCallbacks
         if (photonView.IsMine)
         {
             this.initializeBusStats();
-            this.components.events.onAddSegmentCallback += (a) => { this.propogateSegmentCount(a); };
-            this.components.events.onLoseSegmentCallback += (a, b) => { this.propogateSegmentCount(a, b); };
+            this.components.events.onAddSegmentCallback += (a) => { this.propagateSegmentCount(a); };
+            this.components.events.onLoseSegmentCallback += (a, b) => { this.propagateSegmentCount(a, b); };
             this.segmentManager.onKillSegmentCallback += (id, a) => { this.propagateKillCount(id, a); };
             this.components.events.foundDropOffCallback += (a, b, c) =>
             {
-                this.propageDropOffCount();
+                this.propagateDropOffCount();
             };
 
             this.powerUpManager.earnPowerUpCallback += (name) =>
@@ -44,7 +44,7 @@ public class PlayerCommunicator : MonoBehaviourPunCallbacks
         }
     }
 
-    private void propageDropOffCount()
+    private void propagateDropOffCount()
     {
         int currentDropOffCount = (int)PhotonNetwork.LocalPlayer.CustomProperties[BusStats.DROP_OFF_COUNT_KEY];
 
@@ -54,7 +54,7 @@ public class PlayerCommunicator : MonoBehaviourPunCallbacks
         PhotonNetwork.LocalPlayer.SetCustomProperties(hashtable);
     }
 
-    private void propogateSegmentCount(int segments)
+    private void propagateSegmentCount(int segments)
     {
         ExitGames.Client.Photon.Hashtable hashtable = new ExitGames.Client.Photon.Hashtable();
         BusStats.addSegments(
@@ -64,7 +64,7 @@ public class PlayerCommunicator : MonoBehaviourPunCallbacks
         PhotonNetwork.LocalPlayer.SetCustomProperties(hashtable);
     }
 
-    private void propogateSegmentCount(int segments, int segmentLost)
+    private void propagateSegmentCount(int segments, int segmentLost)
     {
         ExitGames.Client.Photon.Hashtable hashtable = new ExitGames.Client.Photon.Hashtable();
         BusStats.addSegments(
