@@ -194,17 +194,17 @@ public class NetworkCamera : MonoBehaviour {
         cam.fieldOfView = Mathf.Lerp(fieldOfView, 70 + fovFactor, Time.deltaTime * 4);
 
         Transform pivot = camTargets.cameraArm.parent;
-        Transform recievingArm = camTargets.cameraArm;
+        Transform receivingArm = camTargets.cameraArm;
 
         if (Input.GetMouseButton(1) && !this.isCoriolis) {
             // Free look pulls the camera 20 units back along the arm and 5 units up.
-            camPos = camPos - recievingArm.forward * 20 + (Vector3.up * 5);
+            camPos = camPos - receivingArm.forward * 20 + (Vector3.up * 5);
             LayerMask mask = LayerMask.GetMask("WorldStaticColliders");
             RaycastHit hit;
             // Casts back from the pivot for 20 units against WorldStaticColliders only. On a hit,
             // the camera sits 4 units in front of the hit point, on the pivot's side of the wall.
-            if (Physics.Raycast(pivot.position, -recievingArm.forward, out hit, 20f, mask)) {
-                camPos = hit.point + recievingArm.forward * 4;
+            if (Physics.Raycast(pivot.position, -receivingArm.forward, out hit, 20f, mask)) {
+                camPos = hit.point + receivingArm.forward * 4;
             }
             Look();
             // The angles are applied as an absolute world rotation of the arm's parent. camPos was
