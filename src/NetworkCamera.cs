@@ -147,8 +147,7 @@ public class NetworkCamera : MonoBehaviour {
 
     public void triggerScreenShake(float duration, float strength, float easeIn, float easeOut) {
         // Each call starts its own coroutine, so shakes that overlap add their jitter together.
-        IEnumerator screenshake = startScreenShake(duration, strength, easeIn, easeOut);
-        StartCoroutine(screenshake);
+        StartCoroutine(startScreenShake(duration, strength, easeIn, easeOut));
     }
 
     /// <summary>
