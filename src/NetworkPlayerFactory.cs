@@ -15,9 +15,8 @@ public class NetworkPlayerFactory
     */
     public NetworkPlayer createPlayer(Transform spawn)
     {
-        NetworkPlayer p = PhotonNetwork.Instantiate("NetworkPlayer", spawn.position, spawn.rotation, 0)
+        return PhotonNetwork.Instantiate("NetworkPlayer", spawn.position, spawn.rotation, 0)
             .GetComponent<NetworkPlayer>();
-        return p;
     }
 
     private Vector3 spawnRandomLocation(Vector3 spawnPos)
