@@ -100,7 +100,7 @@ public class NetworkPlayer : MonoBehaviourPunCallbacks
     public void propagateFoundDropOff()
     {
         if (!photonView.IsMine) return;
-        int numSegments = (int)((float)bus.passengerCount / MultiplayerConfig.PASSENGERS_TO_SEGMENT);
+        int numSegments = (int)(bus.passengerCount / MultiplayerConfig.PASSENGERS_TO_SEGMENT);
         photonView.RPC("addSegmentRPC", RpcTarget.All, this.playerId, numSegments);
 
         int max = (this.bus.components.segmentManager.getTrainCount() + 1) * MultiplayerConfig.PASSENGER_CAPACITY_PER_SEGMENT;
