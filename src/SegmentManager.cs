@@ -382,7 +382,7 @@ public class SegmentManager: MonoBehaviourPun
 
   IEnumerator createBusFollower(Material mat)
     {
-        GameObject car = (GameObject)Instantiate(segmentPrefabs.segment2, caboose.position, caboose.rotation);
+        GameObject car = Instantiate(segmentPrefabs.segment2, caboose.position, caboose.rotation);
         BusSegment busSegment = car.GetComponent<BusSegment>();
         NetworkSegment segment = car.GetComponent<NetworkSegment>();
         segment.id = trainCars.Count;
@@ -417,7 +417,7 @@ public class SegmentManager: MonoBehaviourPun
   public NetworkSegment spawnSegment3()
     {
         segmentPrefabs = busPrefabs.getBusPrefab(GetComponent<Bus>().type);
-        GameObject car3 = (GameObject)Instantiate(segmentPrefabs.segment3, caboose.position, caboose.rotation);
+        GameObject car3 = Instantiate(segmentPrefabs.segment3, caboose.position, caboose.rotation);
         segment3 = car3.GetComponent<NetworkSegment>();
         segment3.busSegment.attachFront = lastEndPoint;
         NetworkSegment networkSegment = car3.GetComponent<NetworkSegment>();
