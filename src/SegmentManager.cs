@@ -232,18 +232,18 @@ public class SegmentManager: MonoBehaviourPun
 
     private void rezipSegments()
     {
-        var detachedTextCount = 0;
+        var detachedCount = 0;
         segmentOffsets = new float[trainCars.Count + 1];
         for (int i = 0; i < trainCars.Count; i++)
         {
             if (isSegmentDetached(i))
             {
-                detachedTextCount += 1;
+                detachedCount += 1;
             }
 
-            segmentOffsets[i] = detachedTextCount * 10;
+            segmentOffsets[i] = detachedCount * 10;
         }
-        segmentOffsets[trainCars.Count] = detachedTextCount * 10;
+        segmentOffsets[trainCars.Count] = detachedCount * 10;
         if (contractAnimation != null)
         {
             StopCoroutine(contractAnimation);
