@@ -34,9 +34,9 @@ public class SegmentTracker
     cachePos = target.position;
     cachePos.y = target.position.y + 10f;
     playerImage.rectTransform.position = cachePos;
-    Vector3 player = target.rotation.eulerAngles;
-    cacheRotation.y = player.y - 90;
-    cacheRotation.z = player.z;
+    Vector3 targetAngles = target.rotation.eulerAngles;
+    cacheRotation.y = targetAngles.y - 90;
+    cacheRotation.z = targetAngles.z;
     playerImage.rectTransform.rotation = Quaternion.Euler(cacheRotation);
   }
 
