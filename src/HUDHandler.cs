@@ -58,7 +58,7 @@ public class HUDHandler : MonoBehaviour
         singlePlayerEvents.onGameStart += readyToStart;
         singlePlayerEvents.OnSubmitScore = (int length) => {
             
-            var message = length > 100 ? "SCORE SUBMITTED" : GameOverMessageConfig.NiceTryMsg;
+            var message = length > LeaderboardConfig.MinimumEligibleLength ? "SCORE SUBMITTED" : GameOverMessageConfig.NiceTryMsg;
             autoSaveUI.PlayAnimation(message);
 
         };
