@@ -21,17 +21,17 @@ public class AchievementHandler : MonoBehaviour
         SteamAchievementHandler.setAchievement(SteamAchievements.Achievements.FIRST_GAME);
 
         //cache bus count 
-        int num = ScoreHandler.script.busCount();
+        int busCount = ScoreHandler.script.busCount();
 
-        if (num >= 150)
+        if (busCount >= 150)
         {
             SteamAchievementHandler.setAchievement(SteamAchievements.Achievements.GET_150);
         }
-        if(num >= 300)
+        if(busCount >= 300)
         {
             SteamAchievementHandler.setAchievement(SteamAchievements.Achievements.GET_300);
         }
-        if (num >= 420)
+        if (busCount >= 420)
         {
             SteamAchievementHandler.setAchievement(SteamAchievements.Achievements.GET_420);
         }
