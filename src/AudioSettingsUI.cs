@@ -39,30 +39,30 @@ public class AudioSettingsUI : MonoBehaviour
     void bgmOnSlide(float val)
     {
         Debug.Log($"bgmOnSlide: {val}");
-        var p = (int) val;
-        bgmValue.text = $"{p}";
-        AudioMixers.script.setBgmVolume(p);
-        ConfigHandler.Config.bgmLevel = p;
+        var level = (int) val;
+        bgmValue.text = $"{level}";
+        AudioMixers.script.setBgmVolume(level);
+        ConfigHandler.Config.bgmLevel = level;
         ConfigHandler.saveConfig();
     }
 
     void sfxOnSlide(float val)
     {
         Debug.Log($"sfxOnSlide: {val}");
-        var p = (int) val;
-        sfxValue.text =$"{p}";
-        AudioMixers.script.setEffectsVolume(p);
-        ConfigHandler.Config.sfxLevel = p;
+        var level = (int) val;
+        sfxValue.text =$"{level}";
+        AudioMixers.script.setEffectsVolume(level);
+        ConfigHandler.Config.sfxLevel = level;
         ConfigHandler.saveConfig();
     }
     
     void uiOnSlide(float val)
     {
         Debug.Log($"uiOnSlide: {val}");
-        var p = (int) val;
-        uiValue.text = $"{p}";
-        AudioMixers.script.setUiVolume(p);
-        ConfigHandler.Config.uiLevel = p;
+        var level = (int) val;
+        uiValue.text = $"{level}";
+        AudioMixers.script.setUiVolume(level);
+        ConfigHandler.Config.uiLevel = level;
         ConfigHandler.saveConfig();
     }
 }
