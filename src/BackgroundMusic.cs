@@ -82,8 +82,7 @@ public class BackgroundMusic : MonoBehaviour {
         current = songsForScenes[0];
         // Starting at a random sample makes the menu track begin at a different point each time it
         // plays.
-        int random = UnityEngine.Random.Range(0, current.clip.samples-1);
-        current.timeSamples = random;
+        current.timeSamples = UnityEngine.Random.Range(0, current.clip.samples-1);
         current.Play();
     }
 
