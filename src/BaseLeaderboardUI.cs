@@ -56,12 +56,12 @@ public class BaseLeaderboardUI : MonoBehaviour {
             string condition = nameMeta.Length > 1 ? nameMeta[1] : "";
 
             // due to our way of tracking failures and restarts, the restarts coded as 999
-            int timeMs;
-            if (!int.TryParse(condition, out timeMs)) {
-                timeMs = 999;
+            int time;
+            if (!int.TryParse(condition, out time)) {
+                time = 999;
             }
 
-            LeaderboardRecordData record = new LeaderboardRecordData(name, timeMs, region, int.Parse(len));
+            LeaderboardRecordData record = new LeaderboardRecordData(name, time, region, int.Parse(len));
 
             records.Add(record);
         }
