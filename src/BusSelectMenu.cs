@@ -64,9 +64,9 @@ public class BusSelectMenu : MonoBehaviour
         deleteBusSegments(oldBus);
     }
 
-    private void deleteBusSegments(GameObject currentBus)
+    private void deleteBusSegments(GameObject oldBus)
     {
-        Destroy(currentBus);
+        Destroy(oldBus);
 
         for (int i = 0; i < SEGMENT_COUNT; i++)
         {
