@@ -31,14 +31,11 @@ public class ControllerUIEvents : MonoBehaviour
  
         controllerES.setFirstSelected(resume);
 
-        ControlUI c = FindObjectOfType<ControlUI>();
         // Replaces any inspector-assigned controlUI with the ControlUI return button; with no
         // ControlUI in the scene this throws.
-        controlUI = c.returnButton;
+        controlUI = FindObjectOfType<ControlUI>().returnButton;
         // Clicking the leaderboard button moves focus to the game-over button.
         leaderboard.onClick.AddListener(() => { setSelectedGameover(); });
-
-        SettingsUI s = FindObjectOfType<SettingsUI>();
 
     }
 
