@@ -82,8 +82,7 @@ public class GameMaster : MonoBehaviour {
         if (mapName == MapNames.Map.MENU) {
             music.playMenu();
         }
-        var coroutine = loadSceneAnim(mapName);
-        StartCoroutine(coroutine);
+        StartCoroutine(loadSceneAnim(mapName));
     }
 
 
