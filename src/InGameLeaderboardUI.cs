@@ -39,8 +39,7 @@ public class InGameLeaderboardUI : BaseLeaderboardUI
         yield return new WaitUntil(() => GameMaster.LeaderboardRepository.isSubmitting == false);
         clearExistingLeaderboard(recordContainer);
 
-        var task = GameMaster.LeaderboardRepository.loadLeaderboard(currentMap);
-        yield return StartCoroutine(task);
+        yield return StartCoroutine(GameMaster.LeaderboardRepository.loadLeaderboard(currentMap));
 
         loading.SetActive(false);
         generateLeaderboard(GameMaster.LeaderboardRepository.getWeeklyRecords(currentMap), recordPrefab, recordContainer);
