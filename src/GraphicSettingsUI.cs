@@ -89,8 +89,7 @@ public class GraphicSettingsUI : MonoBehaviour
         var options = new List<Dropdown.OptionData>();
         for (var i = 0; i < GraphicsSettings.resolutions.Length; i++)
         {
-            var o = new Dropdown.OptionData(GraphicsSettings.resolutions[i].label);
-            options.Add(o);
+            options.Add(new Dropdown.OptionData(GraphicsSettings.resolutions[i].label));
         }
         resolutions.AddOptions(options);
         resolutions.value = ConfigHandler.Config.resolutionLevel;
@@ -101,8 +100,7 @@ public class GraphicSettingsUI : MonoBehaviour
         var options = new List<Dropdown.OptionData>();
         for (var i = 0; i < this._fullScreen.Length; i++)
         {
-            var o = new Dropdown.OptionData(this._fullScreen[i].ToString());
-            options.Add(o);
+            options.Add(new Dropdown.OptionData(this._fullScreen[i].ToString()));
         }
         fullScreenModes.AddOptions(options);
     }
@@ -113,8 +111,7 @@ public class GraphicSettingsUI : MonoBehaviour
         
         foreach (var q in QualitySettings.names)
         {
-            var o = new Dropdown.OptionData(q);
-            options.Add(o);
+            options.Add(new Dropdown.OptionData(q));
         }
         
         graphics.AddOptions(options);
