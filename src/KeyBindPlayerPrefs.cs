@@ -111,7 +111,7 @@ public class KeyBindPlayerPrefs : MonoBehaviour
 
     private ControllerMap GetControllerMap(ControllerType controllerType, Player player)
     {
-        Controller keyboard = player.controllers.GetController(controllerType, 0);
-        return player.controllers.maps.GetMap(keyboard, 0, 0);
+        Controller controller = player.controllers.GetController(controllerType, 0);
+        return player.controllers.maps.GetMap(controller, 0, 0);
     }
 }
