@@ -147,15 +147,15 @@ public class KeyBindActionRowUI : MonoBehaviour
         InputMapper.Default.Start(context);
     }
 
-    private void StartListenRebind(ActionRowButton actionRow, ControllerMap controllerMap)
+    private void StartListenRebind(ActionRowButton button, ControllerMap controllerMap)
     {
         ReInput.players.GetPlayer(0).controllers.maps.SetMapsEnabled(false, uiCategory);
         var context = new InputMapper.Context()
         {
-            actionId = actionRow.Action.id,
+            actionId = button.Action.id,
             controllerMap = controllerMap,
-            actionRange = actionRow.Range,
-            actionElementMapToReplace = actionRow.Element,
+            actionRange = button.Range,
+            actionElementMapToReplace = button.Element,
         };
 
         InputMapper.Default.Start(context);
