@@ -43,7 +43,7 @@ public class GameOverUi : MonoBehaviour
     {
         endGrowth.text = finalLength.ToString();
         endScore.text = score.ToString();
-        playTimeValue.text = TextHelper.secondsToHHmm(totalTime);
+        playTimeValue.text = TextHelper.secondsToMMss(totalTime);
 
         this.bestBusLength.text = bestBusLength.ToString();
 

@@ -17,7 +17,7 @@ public class MultiplayerGameClockUI : MonoBehaviour
 
     public void updateGameClock(int seconds)
     {
-        text.text = (seconds == 0) ? "GO!" : Helpers.TextHelper.secondsToHHmm(seconds);
+        text.text = (seconds == 0) ? "GO!" : Helpers.TextHelper.secondsToMMss(seconds);
     }
 
     public void updateGameClockRaw(int seconds)

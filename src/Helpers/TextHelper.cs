@@ -14,7 +14,7 @@ namespace Helpers
         }
 
         // e.g. 75 seconds gives 01:15
-        public static string secondsToHHmm(int seconds)
+        public static string secondsToMMss(int seconds)
         {
             return twoDigits(seconds / 60) + ":" + twoDigits(seconds % 60);
         }
